@@ -1,0 +1,19 @@
+using UnityEngine;
+
+[AddComponentMenu("Double Dice/Objects/Zero Big")]
+public class ZeroBig : BigObject
+{
+    protected override void FallAndDestroy()
+    {
+        // Allow destruction so the base fall-and-destroy path can remove this object.
+        CanBeDestroyed = true;
+        base.FallAndDestroy();
+    }
+
+    protected override void OnDestroy()
+    {
+        // Keep the live big-zero count in step; skipped when no game manager exists.
+        if (GameManager.Instance != null) GameManager.Instance.ZerosBig--;
+        base.OnDestroy();
+    }
+}

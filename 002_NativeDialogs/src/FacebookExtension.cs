@@ -1,0 +1,12 @@
+using Hive;
+using System;
+
+/// <summary>
+/// Serializable so Unity saves these public fields with each app profile.
+/// </summary>
+[System.Serializable]
+public sealed class FacebookExtension : AppProfileExtension
+{
+	public string AppId;
+	public string AppName;
+}
