@@ -19,6 +19,7 @@ public class AppDelegate : AppDelegateBase
     const string RoundsLeaderboardId = "LEADERBOARD_ID_PLACEHOLDER";
 
     public BackgroundController BackrgoundAnimator;
+    public AdsType UnityAdsPlacement;
     static AppDelegate _instance;
 
     public static AppDelegate Instance
@@ -354,4 +355,13 @@ public class AppDelegate : AppDelegateBase
 
         LocalNotifications.Schedule("DailyBonus", "Daily bonus ready! Play to get free goodies!", Player.Instance.DailyBonusLastTime.AddHours(24));
     }
+}
+
+/// <summary>
+/// Ad placement variant in use; Booster5Off raises the BoostersBonus reward's lower bound.
+/// </summary>
+public enum AdsType
+{
+    Default,
+    Booster5Off
 }

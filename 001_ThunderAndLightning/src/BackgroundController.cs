@@ -17,6 +17,14 @@ public class BackgroundController : MonoBehaviour
         Outer, Inner
     }
 
+    /// <summary>
+    /// Scheme indices for SetColorsTo: 0 SNOW (the mint-blue row), 1 JUNGLE, 2 DESERT.
+    /// </summary>
+    public static class Colors
+    {
+        public const int Mint = 0;
+    }
+
     public SkyController Sky;
     public tk2dSprite Background1;
     public tk2dSprite Background2;

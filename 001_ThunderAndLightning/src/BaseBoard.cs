@@ -115,6 +115,19 @@ public abstract class BaseBoard : MonoBehaviour
         }
     }
 
+    /// <summary>
+    /// Rows Foreach visits by name: All is every row, the top one included.
+    /// </summary>
+    public enum ForeachMode
+    {
+        All
+    }
+
+    public void Foreach(Func<Cell, bool> action, ForeachMode mode)
+    {
+        Foreach(action, 0);
+    }
+
     public void LineStrike(Cell source, bool row, int combo = 0)
     {
         // The source cell must hold a Dice.

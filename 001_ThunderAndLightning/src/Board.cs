@@ -292,7 +292,7 @@ public class Board : BaseBoard, IBinarySerializable
 
         if (_shuffleInRow >= 3 && !safe)
         {
-            GameManager.Instance.CheckLoseCondition(endGame: true);
+            GameManager.Instance.CheckLoseCondition(skipTurnsOut: true);
             return false;
         }
 
@@ -315,7 +315,7 @@ public class Board : BaseBoard, IBinarySerializable
         // With no free dice there is nothing to move, so the game ends.
         if (toShuffle.Count == 0)
         {
-            GameManager.Instance.CheckLoseCondition(endGame: true);
+            GameManager.Instance.CheckLoseCondition(skipTurnsOut: true);
             return false;
         }
         

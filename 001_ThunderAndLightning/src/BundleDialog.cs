@@ -48,7 +48,7 @@ public class BundleDialog : Dialog
 
             switch (Type)
             {
-                case BundleType.Super:
+                case BundleType.Super25:
                     BuyButton.Init(InAppProducts.SuperBundle);
                     DealPercents.Text = "- 25%";
                     bundleName = "Super Bundle (-25%)";

@@ -1,6 +1,5 @@
 using System;
 using TouchScript.Gestures;
-using TouchScript.Gestures.TransformGestures;
 using UnityEngine;
 
 
@@ -138,7 +137,7 @@ public class Cell : MonoBehaviour
 		_tap.Tapped += (object sender, EventArgs e) =>
 		{
 			if (GameManager.Instance.Booster == BoosterType.None || GameManager.Instance.Booster == BoosterType.Shuffle ||
-				GameManager.Instance.Paused || Content == null || Content.Type != FieldObjectType.Dice)
+				GameManager.Instance.Paused || Content == null || Content.Type != FieldObject.Types.Dice)
 			{
 				return;
 			}

@@ -2,8 +2,6 @@ using System;
 using System.Collections.Generic;
 using UnityEngine;
 
-using Hive.Social;
-using Hive.Extension;
 using Hive.GameCenter;
 using Hive.InAppPurchases;
 

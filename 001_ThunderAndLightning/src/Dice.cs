@@ -131,6 +131,29 @@ public class Dice : ProtectableObject
     }
 
     /// <summary>
+    /// The merge result: one level up, or straight to the given level (the V-modulator's five).
+    /// A protected die loses one layer of its ice or moss. Sound and counters belong to the game's
+    /// own board only.
+    /// </summary>
+    public void LevelUp(int level = 0)
+    {
+        Level = level > 0 ? level : Level + 1;
+
+        if (GameManager.Instance != null && GameManager.Instance.Board == Cell.Board)
+        {
+            SoundManager.Instance.PlaySfx(Audio.DiceMatched(Level));
+            if (Level == 5)
+                GameSession.Instance.FiveDiceCreated++;
+            if (Protection != null)
+                GameSession.Instance.IceBreaked++;
+        }
+
+        // While covered, Destroy only breaks one layer, and breaking moss stops it spreading.
+        if (Protection != null)
+            Destroy();
+    }
+
+    /// <summary>
     /// Merges this die into target and destroys this one. Two level-5 dice strike a line at the
     /// target. The flag is true only for a same-row move not made through a portal.
     /// </summary>
@@ -186,11 +209,11 @@ public class Dice : ProtectableObject
 
         target.RunTween(new Sequence(new PositionTo(transform.position + offset, ACTION_TIME, Space.World, Axes.All),
                                           new PositionTo(target.transform.position - offset, ACTION_TIME, Space.World, Axes.All)));
-        RunTween(new Sequence(new ScaleTo(1.2f, 0.1f, Axes.All),
+        this.RunTween(new Sequence(new ScaleTo(1.2f, 0.1f, Axes.All),
                                           new ScaleTo(0.8f, ACTION_TIME, Axes.All),
                                           new ScaleTo(1, 0.1f, Axes.All)));
 
-        RunTween(new Sequence(new PositionTo(target.transform.position - offset, ACTION_TIME, Space.World, Axes.All),
+        this.RunTween(new Sequence(new PositionTo(target.transform.position - offset, ACTION_TIME, Space.World, Axes.All),
                                    new InvokeAction(() =>
                                    {
                                        transform.Translate(offset);

@@ -108,7 +108,7 @@ public class FieldObject : MonoBehaviour
 
     public virtual bool UpdateRealPosition(BaseBoard board)
     {
-        if (State == State.Idle)
+        if (State == State.Idle || State == State.ForCheck)
         {
             CheckFalling(board);
         }
@@ -433,7 +433,7 @@ public class FieldObject : MonoBehaviour
         _glow = null;
     }
 
-    public virtual void TryCollapse(Cell cell, bool portal)
+    public virtual void TryCollapse(Cell cell, bool portal = false)
     {
     }
 

@@ -281,10 +281,10 @@ public class GameManager : SceneScreen
 
         BackgroundController controller = AppDelegate.Instance.BackrgoundAnimator;
         // Background id: moss gives 1, ice gives 0, and a level with no skull spawning gives 2.
-        // Otherwise it is 1 when skulls are of the Zero type and 0 when they are not.
+        // Otherwise it is 1 when skulls are of the Moss type and 0 when they are not.
         int bgId = !foundMoss ?
             (!foundIce ?
-                (Level.SkullRate == 0 && Level.SkullBigRate == 0 ? 2 : ((Level.SkullsType == FieldObject.Types.Zero) ? 1 : 0))
+                (Level.SkullRate == 0 && Level.SkullBigRate == 0 ? 2 : ((Level.SkullsType == Protection.Types.Moss) ? 1 : 0))
             : 0)
         : 1;
         controller.SetColorsTo(bgId, BackgroundController.SwitchType.InGame);

@@ -1,6 +1,5 @@
 using UnityEngine;
 using UnityEngine.SceneManagement;
-using Hive.AudioManagement;
 
 public class GameplayInTransition : Hive.SceneTransition
 {

@@ -212,11 +212,11 @@ public class MainMenu : SceneScreen
 
         if (_bundle == BundleType.Mega40 || _bundle == BundleType.Mega60)
         {
-            Hive.DialogManager.Instance.QueueDialog(new DialogIntention<AnimationInTransition, AnimationOutTransition>("MegaBundleDialog", sound: Audio.BundleOpen));
+            Hive.DialogManager.Instance.QueueDialog(new DialogIntention<AnimationInTransition, AnimationOutTransition>("MegaBundleDialog", sound: Audio.BundleDialog));
         }
         else
         {
-            Hive.DialogManager.Instance.QueueDialog(new DialogIntention<AnimationInTransition, AnimationOutTransition>("BundleDialog", sound: Audio.BundleOpen));
+            Hive.DialogManager.Instance.QueueDialog(new DialogIntention<AnimationInTransition, AnimationOutTransition>("BundleDialog", sound: Audio.BundleDialog));
         }
 
         // Steps to the next bundle for the next press, wrapping from value 4 back to 0.

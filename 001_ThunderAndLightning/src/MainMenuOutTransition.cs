@@ -10,6 +10,13 @@ public class MainMenuOutTransition : AnimationOutTransition
 	private BackgroundController.Type _type;
 	private bool _backAnimated;
 
+	public MainMenuOutTransition(UnityEngine.SceneManagement.Scene scene, BackgroundController animator, BackgroundController.Type type)
+		: base(scene)
+	{
+		_animator = animator;
+		_type = type;
+	}
+
 	public override void Update()
 	{
 		base.Update();

@@ -42,7 +42,7 @@ public class Pig : MonoBehaviour
 			SoundManager.Instance.PlaySfx(Audio.PigSnort);
 			return;
 		}
-		var intention = new Hive.DialogIntention<Hive.AnimationInTransition, Hive.AnimationOutTransition>("PigDialog", sound: Audio.PigAppears);
+		var intention = new Hive.DialogIntention<Hive.AnimationInTransition, Hive.AnimationOutTransition>("PigDialog", sound: Audio.PigDialog);
 		Hive.DialogManager.Instance.OpenDialog(intention);
 	}
 

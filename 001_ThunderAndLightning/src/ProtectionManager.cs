@@ -59,7 +59,7 @@ public class ProtectionManager : MonoBehaviour
 					{
 						if (protectableObject.Protection != null)
 						{
-							if (protectableObject.Protection.Type == Protection.Types.SimpleMoss || protectableObject.Protection.Type == Protection.Types.DoubleMoss)
+							if (protectableObject.Protection.Type == Protection.Types.Moss || protectableObject.Protection.Type == Protection.Types.DoubleMoss)
 							{
 								TryAddNeighboursTo(ref pool, w, h);
 							}
@@ -130,7 +130,7 @@ public class ProtectionManager : MonoBehaviour
     ProtectableObject CheckPossibitity(Cell cell)
     {
         // Only dice with no protection at all can catch moss.
-        if (cell.Content != null && cell.Content.Type == ObjectType.Dice)
+        if (cell.Content != null && cell.Content.Type == FieldObject.Types.Dice)
         {
             if ((cell.Content as ProtectableObject).Protection == null)
             {

@@ -43,7 +43,7 @@ public class Spawner : MonoBehaviour
         var clone = Instantiate(item);
         clone.State = State.ForCheck;
         // Only basic dice get a random level; a skull's level is one above the level's SkullValue.
-        if (clone.Type == FieldObject.Types.Basic) ((Dice) clone).SetRandomLevel();
+        if (clone.Type == FieldObject.Types.Dice) ((Dice) clone).SetRandomLevel();
         if (clone.Type == FieldObject.Types.Skull) clone.Level = GameManager.Instance.Level.SkullValue + 1;
         clone.Cell = Cell;
     }

@@ -3,7 +3,7 @@ using Hive;
 using Tween;
 
 using UnityEngine;
-using UnityEngine.SceneManagement;
+using SceneManager = UnityEngine.SceneManagement.SceneManager;
 
 public static class Tutorial
 {

@@ -55,7 +55,7 @@ public static class UserPayments
 	}
 
 
-	public static void SendPaymentData(InAppPurchases.InAppProduct product, string receipt, string signature)
+	public static void SendPaymentData(Hive.InAppPurchases.InAppProduct product, string receipt, string signature)
 	{
 		// Price and currency come from the store's product data; without them the report would
 		// carry a zero amount.

@@ -18,7 +18,7 @@ public class GoodiesPuff : MonoBehaviour
     /// Spawns a burst from the GoodiesPuff prefab in Resources; everything is configured before the
     /// first Update emits.
     /// </summary>
-    public static void Invoke(Vector3 from, Transform to, int quantity, System.Action onCollision, Material goody, float particleSize, Vector2 catcherSize, Action _onCompleted, float gravityPover = 20f, float systemScale = 1f)
+    public static void Invoke(Vector3 from, Transform to, int quantity, System.Action onCollision, Material goody, float spriteSize, Vector2 spawnOffset, Action onComplete, float duration = 20f, float systemScale = 1f)
     {
         GoodiesPuff inst = Instantiate(Resources.Load<GoodiesPuff>("GoodiesPuff"));
         inst.transform.position = Help.Translate(from, 0f, 0f, -10f);
@@ -27,24 +27,24 @@ public class GoodiesPuff : MonoBehaviour
         // object, so OnDestroy removes it separately.
         inst.GravityMarker.transform.parent = to;
         inst.GravityMarker.transform.localPosition = new Vector3(0f, 0f, -10f);
-        inst.GravityMarker.size = catcherSize;
+        inst.GravityMarker.size = spawnOffset;
 
         inst.transform.localScale = new Vector3(systemScale, systemScale, systemScale);
 
         inst.ParticleSystem.GetComponent<ParticleSystemRenderer>().material = goody;
 
         var main = inst.ParticleSystem.main;
-        main.startSize = particleSize;
+        main.startSize = spriteSize;
         // A fresh seed per burst; the cast to uint wraps negative values instead of rejecting
         // them.
         inst.ParticleSystem.randomSeed = (uint)Help.Random.Next(int.MinValue, int.MaxValue);
         // Restarts the system at time zero so the new seed and settings apply.
         inst.ParticleSystem.Simulate(0f, true, true);
 
-        inst.Gravitation.Strength = gravityPover;
+        inst.Gravitation.Strength = duration;
         inst._count = quantity;
         inst._onCollision = onCollision;
-        inst._onCompleted = _onCompleted;
+        inst._onCompleted = onComplete;
         inst.Gravitation.enabled = false;
     }
 
