@@ -74,10 +74,30 @@ namespace Tween
         internal abstract void Apply(TweenTarget target, float progress);
     }
 
-    /// <summary>Runs its tweens one after another; each starts when the previous one is over.</summary>
-    public class Sequence : TweenFiniteTime, IEnumerable<TweenFiniteTime>
+    /// <summary>Tweens given in the constructor or by a collection initializer.</summary>
+    public abstract class TweenGroup : TweenFiniteTime, IEnumerable<TweenFiniteTime>
     {
-        private readonly List<TweenFiniteTime> _tweens = new List<TweenFiniteTime>();
+        protected readonly List<TweenFiniteTime> _tweens = new List<TweenFiniteTime>();
+
+        public void Add(TweenFiniteTime tween)
+        {
+            _tweens.Add(tween);
+        }
+
+        public IEnumerator<TweenFiniteTime> GetEnumerator()
+        {
+            return _tweens.GetEnumerator();
+        }
+
+        IEnumerator IEnumerable.GetEnumerator()
+        {
+            return GetEnumerator();
+        }
+    }
+
+    /// <summary>Runs its tweens one after another; each starts when the previous one is over.</summary>
+    public class Sequence : TweenGroup
+    {
         private int _current;
         private bool _currentStarted;
 
@@ -95,21 +115,6 @@ namespace Tween
                     sum += tween.Time;
                 return sum;
             }
-        }
-
-        public void Add(TweenFiniteTime tween)
-        {
-            _tweens.Add(tween);
-        }
-
-        public IEnumerator<TweenFiniteTime> GetEnumerator()
-        {
-            return _tweens.GetEnumerator();
-        }
-
-        IEnumerator IEnumerable.GetEnumerator()
-        {
-            return GetEnumerator();
         }
 
         protected override void Begin(TweenTarget target)
@@ -146,10 +151,8 @@ namespace Tween
     }
 
     /// <summary>Runs its tweens together; it lasts as long as the longest.</summary>
-    public class Union : TweenFiniteTime, IEnumerable<TweenFiniteTime>
+    public class Union : TweenGroup
     {
-        private readonly List<TweenFiniteTime> _tweens = new List<TweenFiniteTime>();
-
         public Union(params TweenFiniteTime[] tweens)
         {
             _tweens.AddRange(tweens);
@@ -164,21 +167,6 @@ namespace Tween
                     max = Math.Max(max, tween.Time);
                 return max;
             }
-        }
-
-        public void Add(TweenFiniteTime tween)
-        {
-            _tweens.Add(tween);
-        }
-
-        public IEnumerator<TweenFiniteTime> GetEnumerator()
-        {
-            return _tweens.GetEnumerator();
-        }
-
-        IEnumerator IEnumerable.GetEnumerator()
-        {
-            return GetEnumerator();
         }
 
         protected override void Begin(TweenTarget target)

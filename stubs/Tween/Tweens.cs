@@ -47,27 +47,11 @@ namespace Tween
         }
     }
 
-    public class DestroyObject : TweenFiniteTime
+    public class DestroyObject : InvokeAction
     {
-        private readonly GameObject _gameObject;
-        private bool _done;
-
         public DestroyObject(GameObject gameObject)
+            : base(() => UnityEngine.Object.Destroy(gameObject))
         {
-            _gameObject = gameObject;
-        }
-
-        protected override void Begin(TweenTarget target)
-        {
-            _done = false;
-        }
-
-        internal override void Apply(TweenTarget target, float progress)
-        {
-            if (_done)
-                return;
-            _done = true;
-            UnityEngine.Object.Destroy(_gameObject);
         }
     }
 
