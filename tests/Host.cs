@@ -30,4 +30,7 @@ public sealed class Host
     }
 
     public string ReadSave(string name) => File.ReadAllText(Path.Combine(DataPath, name));
+
+    /// <summary>Writes a file into the save folder before a run, e.g. Save("PlayerData.json", json).</summary>
+    public void Save(string name, string text) => File.WriteAllText(Path.Combine(DataPath, name), text);
 }

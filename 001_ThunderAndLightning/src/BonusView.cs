@@ -25,7 +25,7 @@ public class BonusView : MonoBehaviour
         }
         else
         {
-            DayLabel.Text = "Day " + bonusDay;
+            DayLabel.Text = "Day " + (bonusDay + 1);
         }
 
         if (Player.Instance.DailyBonus < bonusDay)

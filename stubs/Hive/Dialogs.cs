@@ -74,7 +74,7 @@ namespace Hive
         public string CanceledAction { get; set; }
         /// <summary>Resources path of the sound played when the dialog opens (default: Game.DefaultDialogOpenSfxs).</summary>
         public string LoadedAudioClipName { get; set; }
-        /// <summary>Called with the dialog's scene once it is loaded, before its Start.</summary>
+        /// <summary>Called with the dialog's scene the frame after it loads (its Start has run).</summary>
         public SceneLoadedHandler LoadedHandler { get; set; }
 
         internal abstract SceneTransition CreateIn();
@@ -182,7 +182,8 @@ namespace Hive
                 SoundManager.Instance.PlaySfx(intention.LoadedAudioClipName);
             else
                 SoundManager.Instance.PlaySfx(Game.Pick(Game.DefaultDialogOpenSfxs));
-            if (intention.LoadedHandler != null)
+            yield return null;
+            if (dialog != null && intention.LoadedHandler != null)
                 intention.LoadedHandler(scene);
 
             yield return SceneManager.Animate(transition);

@@ -1,4 +1,4 @@
-// Stand-in for Unity's engine (UnityEngine.Networking.UnityWebRequest): real HTTP through System.Net.Http.
+// Stand-in for Unity's engine (UnityEngine.Networking.UnityWebRequest): real HTTP through System.Net.Http; $WEB_REQUEST_HOST redirects it.
 using System;
 using System.Collections.Generic;
 using System.Net.Http;
@@ -36,10 +36,20 @@ namespace UnityEngine.Networking
 
         /// <summary>A POST of the fields, form-urlencoded.</summary>
         public static UnityWebRequest Post(string uri, Dictionary<string, string> formFields) =>
-            new UnityWebRequest(new HttpRequestMessage(HttpMethod.Post, uri)
+            new UnityWebRequest(new HttpRequestMessage(HttpMethod.Post, Redirect(uri))
             {
                 Content = new FormUrlEncodedContent(formFields)
             });
+
+        /// <summary>$WEB_REQUEST_HOST (scheme://host:port), when set, replaces the scheme, host and port of the URL.</summary>
+        private static Uri Redirect(string uri)
+        {
+            string host = Environment.GetEnvironmentVariable("WEB_REQUEST_HOST");
+            if (string.IsNullOrEmpty(host))
+                return new Uri(uri);
+            var to = new Uri(host);
+            return new UriBuilder(uri) { Scheme = to.Scheme, Host = to.Host, Port = to.Port }.Uri;
+        }
 
         /// <summary>Sends the request; a coroutine yielding the result resumes when it is done.</summary>
         public UnityWebRequestAsyncOperation Send()
