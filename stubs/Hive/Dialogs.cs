@@ -38,7 +38,7 @@ namespace Hive
         /// <summary>Closes with the intention's CanceledAction.</summary>
         public void Close()
         {
-            Close(Intention != null ? Intention.CanceledAction : null);
+            Close(Intention.CanceledAction);
         }
 
         public override void OnBackButtonPressed()
@@ -50,22 +50,7 @@ namespace Hive
     /// <summary>What to open and what to do with it: the dialog's scene name, its data and the callbacks.</summary>
     public abstract class DialogIntention
     {
-        internal readonly string Name;
-        internal readonly SceneLoadedHandler UnloadedHandler;
-        internal readonly string ClosedAudioClipName;
-
-        protected DialogIntention(string name, object data, DialogHandler handler, string canceledAction,
-            SceneLoadedHandler loadedHandler, SceneLoadedHandler unloadedHandler, string sound, string closedSound)
-        {
-            Name = name;
-            DialogParameters = data;
-            DialogHandler = handler;
-            CanceledAction = canceledAction;
-            LoadedHandler = loadedHandler;
-            UnloadedHandler = unloadedHandler;
-            LoadedAudioClipName = sound;
-            ClosedAudioClipName = closedSound;
-        }
+        internal string Name;
 
         /// <summary>Passed to the dialog's OnLoaded.</summary>
         public object DialogParameters { get; set; }
@@ -85,10 +70,16 @@ namespace Hive
         where TIn : AnimationInTransition
         where TOut : AnimationOutTransition
     {
+        /// <param name="unloadedHandler">Accepted for the callers, as is closedSound: they pass none.</param>
         public DialogIntention(string name, object data = null, DialogHandler handler = null, string canceledAction = null,
             SceneLoadedHandler loadedHandler = null, SceneLoadedHandler unloadedHandler = null, string sound = null, string closedSound = null)
-            : base(name, data, handler, canceledAction, loadedHandler, unloadedHandler, sound, closedSound)
         {
+            Name = name;
+            DialogParameters = data;
+            DialogHandler = handler;
+            CanceledAction = canceledAction;
+            LoadedHandler = loadedHandler;
+            LoadedAudioClipName = sound;
         }
 
         internal override SceneTransition CreateIn()
@@ -98,7 +89,7 @@ namespace Hive
 
         internal override SceneTransition CreateOut(Scene scene)
         {
-            return (SceneTransition)Activator.CreateInstance(typeof(TOut), scene, "AnimationOut", null, null, true);
+            return (SceneTransition)Activator.CreateInstance(typeof(TOut), scene);
         }
     }
 
@@ -111,15 +102,7 @@ namespace Hive
         private readonly List<Dialog> _dialogs = new List<Dialog>();
         private readonly Queue<DialogIntention> _queue = new Queue<DialogIntention>();
 
-        public static DialogManager Instance
-        {
-            get
-            {
-                if (_instance == null)
-                    _instance = Game.InitSingleton<DialogManager>();
-                return _instance;
-            }
-        }
+        public static DialogManager Instance => _instance != null ? _instance : (_instance = Game.InitSingleton<DialogManager>());
 
         internal static bool HasDialogs => _instance != null && _instance.Top != null;
 
@@ -164,11 +147,7 @@ namespace Hive
             var scene = SceneManager.Load(intention.Name);
             var dialog = SceneManager.RootOf<Dialog>(scene);
             if (dialog == null)
-            {
-                if (scene.IsValid())
-                    Debug.LogError("Dialog scene without a Dialog root: " + intention.Name);
                 yield break;
-            }
             dialog.Intention = intention;
             _dialogs.Add(dialog);
             var position = dialog.transform.position;
@@ -199,17 +178,11 @@ namespace Hive
             var intention = dialog.Intention;
             var scene = dialog.gameObject.scene;
             Game.Instance.ActiveTouch = false;
-            if (intention != null && !string.IsNullOrEmpty(intention.ClosedAudioClipName))
-                SoundManager.Instance.PlaySfx(intention.ClosedAudioClipName);
-            else
-                SoundManager.Instance.PlaySfx(Game.Pick(Game.DefaultDialogCloseSfxs));
+            SoundManager.Instance.PlaySfx(Game.Pick(Game.DefaultDialogCloseSfxs));
 
-            if (intention != null)
-            {
-                var transition = intention.CreateOut(scene);
-                transition.Attach(scene, dialog);
-                yield return SceneManager.Animate(transition);
-            }
+            var transition = intention.CreateOut(scene);
+            transition.Attach(scene, dialog);
+            yield return SceneManager.Animate(transition);
             _dialogs.Remove(dialog);
             yield return SceneManager.Unload(scene);
             Game.Instance.ActiveTouch = true;
@@ -218,10 +191,8 @@ namespace Hive
             var under = Top;
             if (under != null && under.Shown && !under.Closing)
                 under.OnShown();
-            if (intention != null && intention.DialogHandler != null)
+            if (intention.DialogHandler != null)
                 intention.DialogHandler(dialog, result);
-            if (intention != null && intention.UnloadedHandler != null)
-                intention.UnloadedHandler(scene);
             if (Top == null && _queue.Count > 0)
                 OpenDialog(_queue.Dequeue());
         }

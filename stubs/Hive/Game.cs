@@ -17,15 +17,7 @@ public class Game : MonoBehaviour
     /// <summary>Z offset of each dialog opened over the previous one (negative = nearer the camera).</summary>
     public static float DialogsDepthShift;
 
-    public static Game Instance
-    {
-        get
-        {
-            if (_instance == null)
-                _instance = InitSingleton<Game>();
-            return _instance;
-        }
-    }
+    public static Game Instance => _instance != null ? _instance : (_instance = InitSingleton<Game>());
 
     /// <summary>While false, buttons and gestures ignore input.</summary>
     public bool ActiveTouch { get; set; } = true;
@@ -54,9 +46,7 @@ public class Game : MonoBehaviour
     /// <summary>A random clip of the list, or null for an empty list.</summary>
     internal static AudioClip Pick(List<AudioClip> clips)
     {
-        if (clips == null || clips.Count == 0)
-            return null;
-        return clips[System.Random.Shared.Next(clips.Count)];
+        return clips.Count == 0 ? null : clips[System.Random.Shared.Next(clips.Count)];
     }
 }
 
@@ -99,14 +89,6 @@ namespace Hive.Application
     {
         private static HiveFoundation _instance;
 
-        public static HiveFoundation Instance
-        {
-            get
-            {
-                if (_instance == null)
-                    _instance = Game.InitSingleton<HiveFoundation>();
-                return _instance;
-            }
-        }
+        public static HiveFoundation Instance => _instance != null ? _instance : (_instance = Game.InitSingleton<HiveFoundation>());
     }
 }

@@ -13,7 +13,7 @@ namespace Hive.Unity
     {
         private JsonObject _values = new JsonObject();
 
-        public bool OptBooleanFromPath(string path, bool fallback = false)
+        public bool OptBooleanFromPath(string path, bool fallback)
         {
             return Get(path, fallback);
         }

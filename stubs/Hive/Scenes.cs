@@ -47,7 +47,7 @@ namespace Hive
         internal Scene Scene;
         private readonly SceneLoadedHandler _onCompleted;
 
-        public SceneTransition(string sceneName, object data, SceneLoadedHandler onCompleted = null)
+        public SceneTransition(string sceneName, object data, SceneLoadedHandler onCompleted)
         {
             SceneName = sceneName;
             Data = data;
@@ -82,64 +82,44 @@ namespace Hive
         }
     }
 
-    /// <summary>Plays the root's animation (Unity's Animator state) and ends once it has run.</summary>
+    /// <summary>Waits while the root's show/hide animation runs (the stand-in has no clips: a fixed number of frames), then ends.</summary>
     public abstract class AnimationTransition : SceneTransition
     {
         /// <summary>Length of the stand-in's show/hide animation, in frames.</summary>
         internal const int AnimationFrames = 12;
 
-        private readonly string _animationName;
-        private readonly Animator _animator;
-        private readonly bool _waitAnimation;
         private int _frames;
 
-        protected AnimationTransition(string sceneName, object data, string animationName, SceneLoadedHandler onCompleted, Animator animator, bool waitAnimation)
+        protected AnimationTransition(string sceneName, object data, SceneLoadedHandler onCompleted)
             : base(sceneName, data, onCompleted)
         {
-            _animationName = animationName;
-            _animator = animator;
-            _waitAnimation = waitAnimation;
         }
 
-        protected AnimationTransition(Scene scene, string animationName, SceneLoadedHandler onCompleted, Animator animator, bool waitAnimation)
-            : base(scene, onCompleted)
+        protected AnimationTransition(Scene scene)
+            : base(scene)
         {
-            _animationName = animationName;
-            _animator = animator;
-            _waitAnimation = waitAnimation;
         }
 
         public override void Update()
         {
-            base.Update();
-            if (_root == null)
-                return;
-            if (State == TransitionState.Waiting)
-            {
-                var animator = _animator != null ? _animator : _root.GetComponent<Animator>();
-                if (animator != null && !string.IsNullOrEmpty(_animationName))
-                    animator.Play(_animationName);
-                State = _waitAnimation ? TransitionState.Animating : TransitionState.Ending;
-            }
-            else if (State == TransitionState.Animating && ++_frames >= AnimationFrames)
-            {
+            if (++_frames > AnimationFrames)
                 State = TransitionState.Ending;
-            }
         }
     }
 
     public class AnimationInTransition : AnimationTransition
     {
-        public AnimationInTransition(string sceneName, object data = null, string animationName = "AnimationIn", SceneLoadedHandler onCompleted = null, Animator animator = null, bool waitAnimation = true)
-            : base(sceneName, data, animationName, onCompleted, animator, waitAnimation)
+        /// <param name="animationName">Accepted for the callers, as are animator and waitAnimation: there are no clips to play.</param>
+        public AnimationInTransition(string sceneName, object data, string animationName, SceneLoadedHandler onCompleted, Animator animator, bool waitAnimation)
+            : base(sceneName, data, onCompleted)
         {
         }
     }
 
     public class AnimationOutTransition : AnimationTransition
     {
-        public AnimationOutTransition(Scene scene, string animationName = "AnimationOut", SceneLoadedHandler onCompleted = null, Animator animator = null, bool waitAnimation = true)
-            : base(scene, animationName, onCompleted, animator, waitAnimation)
+        public AnimationOutTransition(Scene scene)
+            : base(scene)
         {
         }
     }
@@ -160,15 +140,7 @@ namespace Hive
         private readonly List<SceneScreen> _screens = new List<SceneScreen>();
         private int _running;
 
-        public static SceneManager Instance
-        {
-            get
-            {
-                if (_instance == null)
-                    _instance = Game.InitSingleton<SceneManager>();
-                return _instance;
-            }
-        }
+        public static SceneManager Instance => _instance != null ? _instance : (_instance = Game.InitSingleton<SceneManager>());
 
         public void LoadScene(SceneTransition inTransition)
         {
@@ -180,18 +152,10 @@ namespace Hive
             StartCoroutine(Track(Out(outTransition)));
         }
 
-        /// <summary>Out, then in; Parallel runs both at once (but never two scenes of one name together).</summary>
+        /// <summary>Out, then in (the game's one Parallel switch swaps a scene for another of the same name, which never run together).</summary>
         public void SwitchScene(SceneTransition outTransition, SceneTransition inTransition, TransitionType type = TransitionType.Sequential)
         {
-            if (type == TransitionType.Parallel && outTransition.SceneName != inTransition.SceneName)
-            {
-                StartCoroutine(Track(Out(outTransition)));
-                StartCoroutine(Track(In(inTransition)));
-            }
-            else
-            {
-                StartCoroutine(Track(Sequence(outTransition, inTransition)));
-            }
+            StartCoroutine(Track(Sequence(outTransition, inTransition)));
         }
 
         private IEnumerator Sequence(SceneTransition outTransition, SceneTransition inTransition)
@@ -216,30 +180,23 @@ namespace Hive
         private IEnumerator In(SceneTransition transition)
         {
             var scene = Load(transition.SceneName);
-            if (!scene.IsValid())
-                yield break;
             var root = RootOf<SceneScreen>(scene);
+            if (root == null)
+                yield break;
             transition.Attach(scene, root);
-            if (root != null)
-            {
-                _screens.Add(root);
-                root.OnLoaded(transition.Data);
-                yield return Animate(transition);
-                if (transition.Root == null)
-                    yield break;
-            }
-            transition.Complete();
+            _screens.Add(root);
+            root.OnLoaded(transition.Data);
+            yield return Animate(transition);
+            if (transition.Root != null)
+                transition.Complete();
         }
 
         private IEnumerator Out(SceneTransition transition)
         {
             var root = RootOf<SceneScreen>(transition.Scene);
             transition.Attach(transition.Scene, root);
-            if (root != null)
-            {
-                yield return Animate(transition);
-                _screens.Remove(root);
-            }
+            yield return Animate(transition);
+            _screens.Remove(root);
             yield return Unload(transition.Scene);
             transition.Complete();
         }

@@ -1,5 +1,6 @@
 // Stand-in for the maker's framework (Hive: SoundManager): music playlist and sound effects through AudioSources, printed as they play.
 using System.Collections.Generic;
+using System.Linq;
 using UnityEngine;
 
 public class SoundManager : MonoBehaviour
@@ -15,39 +16,24 @@ public class SoundManager : MonoBehaviour
     private readonly Dictionary<AudioClip, AudioSource> _single = new Dictionary<AudioClip, AudioSource>();
     private List<string> _playlist;
     private int _track;
-    private bool _muteMusic;
-    private bool _muteSfx;
     private AudioClip _printedClip;
     private int _printedFrame;
 
-    public static SoundManager Instance
-    {
-        get
-        {
-            if (_instance == null)
-                _instance = Game.InitSingleton<SoundManager>();
-            return _instance;
-        }
-    }
+    public static SoundManager Instance => _instance != null ? _instance : (_instance = Game.InitSingleton<SoundManager>());
 
     public PlayingOrder PlaylistPlayingOrder { get; set; }
 
     public bool MuteMusic
     {
-        get { return _muteMusic; }
-        set
-        {
-            _muteMusic = value;
-            Music.mute = value;
-        }
+        get { return Music.mute; }
+        set { Music.mute = value; }
     }
 
     public bool MuteSfx
     {
-        get { return _muteSfx; }
+        get { return Sfx.mute; }
         set
         {
-            _muteSfx = value;
             Sfx.mute = value;
             foreach (var source in _single.Values)
                 source.mute = value;
@@ -60,22 +46,14 @@ public class SoundManager : MonoBehaviour
         set { Music.volume = value; }
     }
 
-    private AudioSource Music => _music != null ? _music : (_music = NewSource(_muteMusic));
-    private AudioSource Sfx => _sfx != null ? _sfx : (_sfx = NewSource(_muteSfx));
-
-    private AudioSource NewSource(bool mute)
-    {
-        var source = gameObject.AddComponent<AudioSource>();
-        source.mute = mute;
-        return source;
-    }
+    private AudioSource Music => _music != null ? _music : (_music = gameObject.AddComponent<AudioSource>());
+    private AudioSource Sfx => _sfx != null ? _sfx : (_sfx = gameObject.AddComponent<AudioSource>());
 
     /// <summary>Plays first, then the playlist's tracks in order, round and round. The same list again keeps playing.</summary>
     public void PlayMusic(string first, string[] playlist)
     {
-        var tracks = new List<string> { first };
-        tracks.AddRange(playlist ?? new string[0]);
-        if (_playlist != null && Music.isPlaying && string.Join("|", _playlist) == string.Join("|", tracks))
+        var tracks = playlist.Prepend(first).ToList();
+        if (_playlist != null && Music.isPlaying && _playlist.SequenceEqual(tracks))
             return;
         _playlist = tracks;
         _track = 0;
@@ -87,7 +65,7 @@ public class SoundManager : MonoBehaviour
         var path = _playlist[_track];
         Music.clip = Resources.Load<AudioClip>(path);
         Music.Play();
-        Debug.Log("Music: " + path + (_muteMusic ? " (muted)" : ""));
+        Debug.Log("Music: " + path + (Music.mute ? " (muted)" : ""));
     }
 
     private void Update()
@@ -103,7 +81,7 @@ public class SoundManager : MonoBehaviour
     /// <summary>Plays a clip; with overlap false it restarts on its own source instead of adding a copy.</summary>
     public void PlaySfx(AudioClip clip, bool overlap = true)
     {
-        if (clip == null || _muteSfx)
+        if (clip == null || Sfx.mute)
             return;
         if (overlap)
         {
@@ -112,7 +90,7 @@ public class SoundManager : MonoBehaviour
         else
         {
             if (!_single.TryGetValue(clip, out var source))
-                _single[clip] = source = NewSource(_muteSfx);
+                _single[clip] = source = gameObject.AddComponent<AudioSource>();
             source.clip = clip;
             source.Play();
         }

@@ -60,8 +60,7 @@ public static class Storage
         }
         catch (Exception e)
         {
-            if (onError != null)
-                onError(e);
+            onError(e);
         }
         try
         {
@@ -71,8 +70,7 @@ public static class Storage
         }
         catch (Exception e)
         {
-            if (onBackupError != null)
-                onBackupError(e);
+            onBackupError(e);
         }
         return false;
     }

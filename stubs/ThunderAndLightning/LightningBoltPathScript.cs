@@ -8,7 +8,6 @@ namespace DigitalRuby.ThunderAndLightning
     [Serializable]
     public struct FloatRange
     {
-        public float Minimum;
         public float Maximum;
     }
 

@@ -2,6 +2,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Linq;
 
 namespace Tween
 {
@@ -29,9 +30,7 @@ namespace Tween
     public enum TimeMode
     {
         /// <summary>Follows Time.timeScale.</summary>
-        Regular,
-        /// <summary>Ignores Time.timeScale.</summary>
-        Unscaled
+        Regular
     }
 
     public abstract class BaseTween
@@ -75,7 +74,7 @@ namespace Tween
     }
 
     /// <summary>Tweens given in the constructor or by a collection initializer.</summary>
-    public abstract class TweenGroup : TweenFiniteTime, IEnumerable<TweenFiniteTime>
+    public abstract class TweenGroup : TweenFiniteTime, IEnumerable
     {
         protected readonly List<TweenFiniteTime> _tweens = new List<TweenFiniteTime>();
 
@@ -84,14 +83,9 @@ namespace Tween
             _tweens.Add(tween);
         }
 
-        public IEnumerator<TweenFiniteTime> GetEnumerator()
-        {
-            return _tweens.GetEnumerator();
-        }
-
         IEnumerator IEnumerable.GetEnumerator()
         {
-            return GetEnumerator();
+            return _tweens.GetEnumerator();
         }
     }
 
@@ -106,16 +100,7 @@ namespace Tween
             _tweens.AddRange(tweens);
         }
 
-        public override float Time
-        {
-            get
-            {
-                float sum = 0;
-                foreach (var tween in _tweens)
-                    sum += tween.Time;
-                return sum;
-            }
-        }
+        public override float Time => _tweens.Sum(tween => tween.Time);
 
         protected override void Begin(TweenTarget target)
         {
@@ -158,16 +143,7 @@ namespace Tween
             _tweens.AddRange(tweens);
         }
 
-        public override float Time
-        {
-            get
-            {
-                float max = 0;
-                foreach (var tween in _tweens)
-                    max = Math.Max(max, tween.Time);
-                return max;
-            }
-        }
+        public override float Time => _tweens.Max(tween => tween.Time);
 
         protected override void Begin(TweenTarget target)
         {

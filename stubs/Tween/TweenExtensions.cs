@@ -4,9 +4,9 @@ using UnityEngine;
 
 public static class TweenExtensions
 {
-    public static void RunTween(this Component component, BaseTween tween, TimeMode timeMode = TimeMode.Regular)
+    public static void RunTween(this Component component, BaseTween tween)
     {
-        TweenManager.Instance.AddTween(TweenTarget.GetInstance<TweenTarget>(component.gameObject), tween, timeMode);
+        TweenManager.Instance.AddTween(TweenTarget.GetInstance<TweenTarget>(component.gameObject), tween, TimeMode.Regular);
     }
 
     public static void StopAllTweens(this Component component)

@@ -45,31 +45,19 @@ namespace Tween
         {
             public TweenTarget Target;
             public BaseTween Tween;
-            public TimeMode TimeMode;
             public bool Removed;
         }
 
         private static TweenManager _instance;
         private readonly List<Running> _running = new List<Running>();
 
-        public static TweenManager Instance
-        {
-            get
-            {
-                if (_instance == null)
-                {
-                    var go = new GameObject("TweenManager");
-                    DontDestroyOnLoad(go);
-                    _instance = go.AddComponent<TweenManager>();
-                }
-                return _instance;
-            }
-        }
+        public static TweenManager Instance => _instance != null ? _instance : (_instance = Game.InitSingleton<TweenManager>());
 
+        /// <param name="timeMode">Regular, the only mode: tweens follow Time.timeScale.</param>
         public void AddTween(TweenTarget target, BaseTween tween, TimeMode timeMode)
         {
             tween.Start(target);
-            _running.Add(new Running { Target = target, Tween = tween, TimeMode = timeMode });
+            _running.Add(new Running { Target = target, Tween = tween });
         }
 
         public void RemoveTween(TweenTarget target, BaseTween tween)
@@ -110,8 +98,7 @@ namespace Tween
                     Remove(x => x.Target == null);
                     continue;
                 }
-                float dt = r.TimeMode == TimeMode.Regular ? Time.deltaTime : Time.unscaledDeltaTime;
-                if (r.Tween.Step(r.Target, dt))
+                if (r.Tween.Step(r.Target, Time.deltaTime))
                     Remove(x => x == r);
             }
         }

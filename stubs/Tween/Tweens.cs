@@ -210,7 +210,6 @@ namespace Tween
     /// <summary>Moves to a random point within rangeX, rangeY of center, picked each time it starts.</summary>
     public class PositionRandom : PositionTo
     {
-        private static readonly System.Random Random = new System.Random();
         private readonly Vector3 _center;
         private readonly float _rangeX;
         private readonly float _rangeY;
@@ -224,7 +223,8 @@ namespace Tween
 
         protected override void Begin(TweenTarget target)
         {
-            _to = _center + new Vector3(_rangeX * (float)(Random.NextDouble() * 2 - 1), _rangeY * (float)(Random.NextDouble() * 2 - 1), 0);
+            var random = System.Random.Shared;
+            _to = _center + new Vector3(_rangeX * (float)(random.NextDouble() * 2 - 1), _rangeY * (float)(random.NextDouble() * 2 - 1), 0);
             base.Begin(target);
         }
     }

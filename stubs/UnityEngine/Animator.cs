@@ -39,7 +39,7 @@ namespace UnityEngine
         internal override void EngineTick()
         {
             float dt = UnityEngine.Time.deltaTime;
-            if (dt <= 0f || Events == null) return;
+            if (dt <= 0f) return;
             foreach (int layer in new List<int>(_states.Keys))
             {
                 string state = _states[layer];

@@ -1,18 +1,9 @@
-// Stand-in for Unity's engine (UnityEngine.Application, RuntimePlatform): save folder from the environment; URLs and quitting are printed.
+// Stand-in for Unity's engine (UnityEngine.Application): save folder from the environment; URLs and quitting are printed.
 using System;
 using System.IO;
 
 namespace UnityEngine
 {
-    public enum RuntimePlatform
-    {
-        OSXPlayer = 1,
-        WindowsPlayer = 2,
-        IPhonePlayer = 8,
-        Android = 11,
-        LinuxPlayer = 13
-    }
-
     public static class Application
     {
         /// <summary>$PERSISTENT_DATA_PATH if set, else ./save; created if missing.</summary>
@@ -26,11 +17,6 @@ namespace UnityEngine
                 return path;
             }
         }
-
-        /// <summary>The desktop player of the machine running the stand-in.</summary>
-        public static RuntimePlatform platform =>
-            OperatingSystem.IsWindows() ? RuntimePlatform.WindowsPlayer :
-            OperatingSystem.IsMacOS() ? RuntimePlatform.OSXPlayer : RuntimePlatform.LinuxPlayer;
 
         public static int targetFrameRate { get; set; } = -1;
 

@@ -1,6 +1,4 @@
 // Stand-in for Unity's engine (UnityEngine.Shader, Material, Font, AudioClip, TextAsset): assets as named placeholders; TextAsset holds real bytes.
-using System.Text;
-
 namespace UnityEngine
 {
     public class Shader : Object
@@ -35,20 +33,9 @@ namespace UnityEngine
     {
     }
 
-    /// <summary>A .bytes file of Resources; text is its content read as UTF-8.</summary>
+    /// <summary>A .bytes file of Resources.</summary>
     public class TextAsset : Object
     {
-        public TextAsset()
-        {
-            bytes = new byte[0];
-        }
-
-        internal TextAsset(byte[] bytes)
-        {
-            this.bytes = bytes;
-        }
-
-        public byte[] bytes { get; }
-        public string text => Encoding.UTF8.GetString(bytes);
+        public byte[] bytes { get; internal set; } = new byte[0];
     }
 }

@@ -17,7 +17,7 @@ namespace UnityEngine
             isPlaying = clip != null;
         }
 
-        public void PlayOneShot(AudioClip clip, float volumeScale = 1f)
+        public void PlayOneShot(AudioClip clip)
         {
         }
     }

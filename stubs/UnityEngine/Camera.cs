@@ -3,19 +3,10 @@ namespace UnityEngine
 {
     public class Camera : Behaviour
     {
-        /// <summary>Half the visible height in world units.</summary>
-        public float orthographicSize = 512f;
-        public int pixelWidth = 768;
-        public int pixelHeight = 1024;
-
-        /// <summary>Screen pixels (origin bottom-left) to world; p.z is the distance in front of the camera.</summary>
-        public Vector3 ScreenToWorldPoint(Vector3 p)
-        {
-            float unitsPerPixel = orthographicSize * 2f / pixelHeight;
-            Vector3 c = transform.position;
-            return new Vector3(c.x + (p.x - pixelWidth * 0.5f) * unitsPerPixel,
-                               c.y + (p.y - pixelHeight * 0.5f) * unitsPerPixel,
-                               c.z + p.z);
-        }
+        /// <summary>
+        /// Screen pixels (origin bottom-left) to world; p.z is the distance in front of the camera. The screen is
+        /// 768 x 1024 pixels and the orthographic size 512, so a pixel is a world unit.
+        /// </summary>
+        public Vector3 ScreenToWorldPoint(Vector3 p) => transform.position + new Vector3(p.x - 384f, p.y - 512f, p.z);
     }
 }

@@ -1,16 +1,12 @@
-// Stand-in for Unity's engine (UnityEngine.YieldInstruction, Coroutine, WaitForSeconds, AsyncOperation): what coroutines yield.
+// Stand-in for Unity's engine (UnityEngine.Coroutine, WaitForSeconds, AsyncOperation): what coroutines yield.
 using System;
 using System.Collections;
 using System.Collections.Generic;
 
 namespace UnityEngine
 {
-    public class YieldInstruction
-    {
-    }
-
     /// <summary>Waits in scaled time: a Time.timeScale of 0 holds it.</summary>
-    public sealed class WaitForSeconds : YieldInstruction
+    public sealed class WaitForSeconds
     {
         internal readonly float Seconds;
 
@@ -20,33 +16,15 @@ namespace UnityEngine
         }
     }
 
-    /// <summary>isDone once the work is over; completed is raised then (at once for a handler added later).</summary>
-    public class AsyncOperation : YieldInstruction
+    /// <summary>isDone once the work is over (set by another thread for a web request).</summary>
+    public class AsyncOperation
     {
         private volatile bool _isDone;
-        private Action<AsyncOperation> _completed;
 
         public bool isDone
         {
             get { return _isDone; }
-            internal set
-            {
-                _isDone = value;
-                if (!value) return;
-                Action<AsyncOperation> c = _completed;
-                _completed = null;
-                c?.Invoke(this);
-            }
-        }
-
-        public event Action<AsyncOperation> completed
-        {
-            add
-            {
-                if (_isDone) value(this);
-                else _completed += value;
-            }
-            remove { _completed -= value; }
+            internal set { _isDone = value; }
         }
     }
 
@@ -54,7 +32,7 @@ namespace UnityEngine
     /// A running routine: a stack of nested IEnumerators. Resumes after null (next frame), WaitForSeconds,
     /// another Coroutine (when it is over) or an AsyncOperation (when done); a yielded IEnumerator runs at once.
     /// </summary>
-    public sealed class Coroutine : YieldInstruction
+    public sealed class Coroutine
     {
         internal readonly MonoBehaviour Owner;
         internal bool Done;

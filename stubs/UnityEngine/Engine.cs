@@ -175,7 +175,7 @@ namespace UnityEngine
                 Call(b, Awake);
             }
             bool live = b.gameObject.IsLive;
-            bool on = live && b._enabled && b._awake && !b._destroyed;
+            bool on = live && b._enabled;
             if (on && !b._onEnabled)
             {
                 b._onEnabled = true;

@@ -1,12 +1,10 @@
-// Stand-in for Unity's engine (UnityEngine.Events): UnityEvent with runtime and persistent (described) listeners.
+// Stand-in for Unity's engine (UnityEngine.Events): UnityEvent with persistent (described) listeners.
 using System;
 using System.Collections.Generic;
 using System.Reflection;
 
 namespace UnityEngine.Events
 {
-    public delegate void UnityAction<T0>(T0 arg0);
-
     public abstract class UnityEventBase
     {
         private readonly List<(object Target, MethodInfo Method)> _persistent = new List<(object, MethodInfo)>();
@@ -24,15 +22,6 @@ namespace UnityEngine.Events
     [Serializable]
     public class UnityEvent<T0> : UnityEventBase
     {
-        private UnityAction<T0> _calls;
-
-        public void AddListener(UnityAction<T0> call) => _calls += call;
-        public void RemoveListener(UnityAction<T0> call) => _calls -= call;
-
-        public void Invoke(T0 arg0)
-        {
-            InvokePersistent(new object[] { arg0 });
-            _calls?.Invoke(arg0);
-        }
+        public void Invoke(T0 arg0) => InvokePersistent(new object[] { arg0 });
     }
 }

@@ -16,10 +16,6 @@ namespace UnityEngine
         internal SceneData _scene;
         private Transform _transform;
 
-        public GameObject() : this("New Game Object")
-        {
-        }
-
         /// <summary>A new active root object in the active scene.</summary>
         public GameObject(string name) : this(name, false)
         {
@@ -86,10 +82,7 @@ namespace UnityEngine
             }
             foreach (RequireComponent req in type.GetCustomAttributes(typeof(RequireComponent), true))
             {
-                foreach (var f in req.GetType().GetFields())
-                {
-                    if (f.GetValue(req) is Type t && GetComponent(t) == null) AddComponent(t);
-                }
+                if (GetComponent(req.m_Type0) == null) AddComponent(req.m_Type0);
             }
             Component c = Attach((Component)Activator.CreateInstance(type, true));
             Engine.Refresh(c);
@@ -124,28 +117,19 @@ namespace UnityEngine
             return list.ToArray();
         }
 
-        /// <summary>This object's, then its children's depth first; inactive objects only if includeInactive.</summary>
-        public T GetComponentInChildren<T>(bool includeInactive = false)
+        public T GetComponentInChildren<T>()
         {
-            T[] all = GetComponentsInChildren<T>(includeInactive);
+            T[] all = GetComponentsInChildren<T>();
             return all.Length > 0 ? all[0] : default;
         }
 
+        /// <summary>This object's, then its children's depth first; inactive objects only if includeInactive.</summary>
         public T[] GetComponentsInChildren<T>(bool includeInactive = false)
         {
-            var list = new List<T>();
-            Collect(this, includeInactive, list);
+            if (!includeInactive && !activeInHierarchy) return new T[0];
+            var list = new List<T>(GetComponents<T>());
+            foreach (Transform child in _transform._children) list.AddRange(child.gameObject.GetComponentsInChildren<T>(includeInactive));
             return list.ToArray();
-        }
-
-        private static void Collect<T>(GameObject go, bool includeInactive, List<T> list)
-        {
-            if (!includeInactive && !go.activeInHierarchy) return;
-            list.AddRange(go.GetComponents<T>());
-            foreach (Transform child in go._transform._children)
-            {
-                Collect(child.gameObject, includeInactive, list);
-            }
         }
 
         internal Component Attach(Component c)

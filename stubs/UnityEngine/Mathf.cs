@@ -8,12 +8,10 @@ namespace UnityEngine
         public const float Deg2Rad = (float)Math.PI / 180f;
         public const float Rad2Deg = 180f / (float)Math.PI;
 
-        public static float Abs(float f) => Math.Abs(f);
         public static int Abs(int i) => Math.Abs(i);
 
-        public static float Clamp(float value, float min, float max) => value < min ? min : value > max ? max : value;
         public static int Clamp(int value, int min, int max) => value < min ? min : value > max ? max : value;
-        public static float Clamp01(float value) => Clamp(value, 0f, 1f);
+        public static float Clamp01(float value) => value < 0f ? 0f : value > 1f ? 1f : value;
 
         /// <summary>a + (b - a) * t with t clamped to 0..1.</summary>
         public static float Lerp(float a, float b, float t) => a + (b - a) * Clamp01(t);

@@ -11,11 +11,6 @@ namespace UnityEngine.Networking
         public string text { get; internal set; }
     }
 
-    /// <summary>Done (isDone) once the answer or the failure has arrived.</summary>
-    public class UnityWebRequestAsyncOperation : AsyncOperation
-    {
-    }
-
     public class UnityWebRequest : IDisposable
     {
         private static readonly HttpClient Client = new HttpClient();
@@ -51,10 +46,10 @@ namespace UnityEngine.Networking
             return new UriBuilder(uri) { Scheme = to.Scheme, Host = to.Host, Port = to.Port }.Uri;
         }
 
-        /// <summary>Sends the request; a coroutine yielding the result resumes when it is done.</summary>
-        public UnityWebRequestAsyncOperation Send()
+        /// <summary>Sends the request; a coroutine yielding the result resumes once the answer or the failure has arrived.</summary>
+        public AsyncOperation Send()
         {
-            var op = new UnityWebRequestAsyncOperation();
+            var op = new AsyncOperation();
             _ = Receive(op);
             return op;
         }

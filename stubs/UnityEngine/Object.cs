@@ -41,8 +41,6 @@ namespace UnityEngine
 
         public override int GetHashCode() => RuntimeHelpers.GetHashCode(this);
 
-        public override string ToString() => name + " (" + GetType().FullName + ")";
-
         /// <summary>Takes effect at the end of the frame (OnDisable, OnDestroy; a GameObject takes its children along).</summary>
         public static void Destroy(Object obj)
         {
@@ -84,14 +82,7 @@ namespace UnityEngine
         public static T Instantiate<T>(T original, Transform parent) where T : Object
         {
             if (IsNull(original)) throw new ArgumentException("The Object you want to instantiate is null.");
-            GameObject src = original as GameObject ?? (original as Component)?.gameObject;
-            if (src == null)
-            {
-                var copy = (T)original.MemberwiseClone();
-                copy._destroyQueued = false;
-                copy.name = original.name + "(Clone)";
-                return copy;
-            }
+            GameObject src = original as GameObject ?? (original as Component).gameObject;
             var map = new Dictionary<Object, Object>();
             GameObject root = CloneTree(src, map);
             foreach (KeyValuePair<Object, Object> pair in map)
@@ -128,12 +119,12 @@ namespace UnityEngine
         }
 
         /// <summary>Unity's rule: public or [SerializeField] instance fields, not [NonSerialized], static or readonly.</summary>
-        internal static bool IsSerialized(FieldInfo f) =>
+        private static bool IsSerialized(FieldInfo f) =>
             !f.IsStatic && !f.IsInitOnly && !f.IsDefined(typeof(NonSerializedAttribute), false) && (f.IsPublic || f.IsDefined(typeof(SerializeField), true));
 
         private static void CopyFields(object from, object to, Dictionary<Object, Object> map)
         {
-            for (Type t = from.GetType(); t != null && t != typeof(Component) && t != typeof(Behaviour) && t != typeof(MonoBehaviour) && t != typeof(object); t = t.BaseType)
+            for (Type t = from.GetType(); t != null; t = t.BaseType)
             {
                 foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
                 {

@@ -21,14 +21,13 @@ namespace UnityEngine
     /// </summary>
     public class ParticleSystem : Component
     {
-        [SerializeField] private float _duration = 1f;
-        [SerializeField] private bool _loop;
-        [SerializeField] private bool _playOnAwake = true;
-        [SerializeField] private ParticleSystemStopAction _stopAction;
-        [SerializeField] private MinMaxCurve _startLifetime = 1f;
+        public float duration = 1f;
+        public bool loop;
+        public bool playOnAwake = true;
+        public ParticleSystemStopAction stopAction;
+        public MinMaxCurve startLifetime = 1f;
         [SerializeField] private MinMaxCurve _startSize = 1f;
         [SerializeField] private MinMaxGradient _startColor = Color.white;
-        [SerializeField] private bool _emissionEnabled = true;
         [SerializeField] private MinMaxCurve _rateOverTime = 0f;
         [SerializeField] private bool _limitVelocityEnabled;
 
@@ -42,15 +41,9 @@ namespace UnityEngine
         private float _time;
         private float _rateDebt;
 
-        public float duration { get => _duration; set => _duration = value; }
-        public bool loop { get => _loop; set => _loop = value; }
-        public bool playOnAwake { get => _playOnAwake; set => _playOnAwake = value; }
-        public ParticleSystemStopAction stopAction { get => _stopAction; set => _stopAction = value; }
-        public float startLifetime { get => _startLifetime.constantMax; set => _startLifetime = value; }
-
-        public MainModule main => new MainModule(this);
-        public EmissionModule emission => new EmissionModule(this);
-        public LimitVelocityOverLifetimeModule limitVelocityOverLifetime => new LimitVelocityOverLifetimeModule(this);
+        public MainModule main => new MainModule { _s = this };
+        public EmissionModule emission => new EmissionModule { _s = this };
+        public LimitVelocityOverLifetimeModule limitVelocityOverLifetime => new LimitVelocityOverLifetimeModule { _s = this };
 
         public uint randomSeed
         {
@@ -60,19 +53,6 @@ namespace UnityEngine
                 _seed = value;
                 _random = new System.Random((int)value);
             }
-        }
-
-        public bool isPlaying => _playing;
-        public int particleCount => _lifeLeft.Count;
-
-        public void Play()
-        {
-            _started = true;
-            if (_playing) return;
-            _playing = _emitting = true;
-            _stopRequested = false;
-            _time = 0f;
-            _rateDebt = 0f;
         }
 
         /// <summary>Stops emitting; the system stops when its particles are gone.</summary>
@@ -85,14 +65,14 @@ namespace UnityEngine
         public void Emit(int count)
         {
             for (int i = 0; i < count; i++)
-                _lifeLeft.Add(_startLifetime.Sample(_random));
+                _lifeLeft.Add(startLifetime.Sample(_random));
         }
 
         /// <summary>
         /// Runs t seconds at once; restart first clears the particles and rewinds to time 0. Unlike Unity
         /// it does not pause the system: a pending play-on-awake still starts it.
         /// </summary>
-        public void Simulate(float t, bool withChildren = true, bool restart = true)
+        public void Simulate(float t, bool withChildren, bool restart)
         {
             if (restart)
             {
@@ -108,7 +88,12 @@ namespace UnityEngine
             if (!_started)
             {
                 _started = true;
-                if (_playOnAwake) Play();
+                if (playOnAwake)
+                {
+                    _playing = _emitting = true;
+                    _stopRequested = false;
+                    _time = _rateDebt = 0f;
+                }
             }
             Advance(Time.deltaTime);
         }
@@ -118,8 +103,8 @@ namespace UnityEngine
             if (_playing)
             {
                 _time += dt;
-                if (_emitting && !_loop && _time >= _duration) _emitting = false;
-                if (_emitting && _emissionEnabled)
+                if (_emitting && !loop && _time >= duration) _emitting = false;
+                if (_emitting)
                 {
                     _rateDebt += _rateOverTime.Sample(_random) * dt;
                     int n = (int)_rateDebt;
@@ -141,12 +126,12 @@ namespace UnityEngine
             for (int i = 0; i < ended; i++)
                 ScriptMessage.Send(gameObject, "OnParticleCollision", (GameObject)null);
 
-            bool over = _stopRequested || (!_loop && _time >= _duration + Math.Max(_startLifetime.constantMin, _startLifetime.constantMax));
+            bool over = _stopRequested || (!loop && _time >= duration + Math.Max(startLifetime.constantMin, startLifetime.constantMax));
             if (_playing && !_emitting && over && _lifeLeft.Count == 0)
             {
                 _playing = false;
-                if (_stopAction == ParticleSystemStopAction.Destroy) Destroy(gameObject);
-                else if (_stopAction == ParticleSystemStopAction.Disable)
+                if (stopAction == ParticleSystemStopAction.Destroy) Destroy(gameObject);
+                else if (stopAction == ParticleSystemStopAction.Disable)
                 {
                     _started = false;
                     gameObject.SetActive(false);
@@ -156,42 +141,22 @@ namespace UnityEngine
 
         public struct MainModule
         {
-            private readonly ParticleSystem _s;
+            internal ParticleSystem _s;
 
-            internal MainModule(ParticleSystem s)
-            {
-                _s = s;
-            }
-
-            public float duration { get => _s._duration; set => _s._duration = value; }
-            public bool loop { get => _s._loop; set => _s._loop = value; }
-            public ParticleSystemStopAction stopAction { get => _s._stopAction; set => _s._stopAction = value; }
-            public MinMaxCurve startLifetime { get => _s._startLifetime; set => _s._startLifetime = value; }
             public MinMaxCurve startSize { get => _s._startSize; set => _s._startSize = value; }
             public MinMaxGradient startColor { get => _s._startColor; set => _s._startColor = value; }
         }
 
         public struct EmissionModule
         {
-            private readonly ParticleSystem _s;
+            internal ParticleSystem _s;
 
-            internal EmissionModule(ParticleSystem s)
-            {
-                _s = s;
-            }
-
-            public bool enabled { get => _s._emissionEnabled; set => _s._emissionEnabled = value; }
             public MinMaxCurve rateOverTime { get => _s._rateOverTime; set => _s._rateOverTime = value; }
         }
 
         public struct LimitVelocityOverLifetimeModule
         {
-            private readonly ParticleSystem _s;
-
-            internal LimitVelocityOverLifetimeModule(ParticleSystem s)
-            {
-                _s = s;
-            }
+            internal ParticleSystem _s;
 
             public bool enabled { get => _s._limitVelocityEnabled; set => _s._limitVelocityEnabled = value; }
         }
@@ -203,18 +168,13 @@ namespace UnityEngine
             public float constantMin;
             public float constantMax;
 
-            public MinMaxCurve(float constant)
-            {
-                constantMin = constantMax = constant;
-            }
-
             public MinMaxCurve(float min, float max)
             {
                 constantMin = min;
                 constantMax = max;
             }
 
-            public static implicit operator MinMaxCurve(float constant) => new MinMaxCurve(constant);
+            public static implicit operator MinMaxCurve(float constant) => new MinMaxCurve(constant, constant);
 
             internal float Sample(System.Random random) =>
                 constantMin + (constantMax - constantMin) * (float)random.NextDouble();
@@ -227,12 +187,7 @@ namespace UnityEngine
             public Color colorMin;
             public Color colorMax;
 
-            public MinMaxGradient(Color color)
-            {
-                colorMin = colorMax = color;
-            }
-
-            public static implicit operator MinMaxGradient(Color color) => new MinMaxGradient(color);
+            public static implicit operator MinMaxGradient(Color color) => new MinMaxGradient { colorMin = color, colorMax = color };
         }
     }
 

@@ -9,32 +9,26 @@ namespace UnityEngine
     {
         private static readonly Dictionary<string, Object> Cache = new Dictionary<string, Object>();
 
-        public static T Load<T>(string path) where T : Object => Load(path, typeof(T)) as T;
-
         /// <summary>
-        /// Resources/&lt;path&gt;.json: a prefab (its root GameObject, or the root's component of the type; it gets no
-        /// lifecycle calls). &lt;path&gt;.bytes: a TextAsset. Otherwise a blank asset of the type named after the
+        /// Resources/&lt;path&gt;.json: a prefab (its root GameObject, or the root's component T; it gets no
+        /// lifecycle calls). &lt;path&gt;.bytes: a TextAsset. Otherwise a blank asset of type T named after the
         /// path's last segment (not for GameObject/Component types). Each is loaded once per path.
         /// </summary>
-        public static Object Load(string path, Type type)
+        public static T Load<T>(string path) where T : Object
         {
             string file = Path.Combine(Engine.DataRoot, "001_ThunderAndLightning", "Resources", path);
             if (File.Exists(file + ".json"))
             {
-                var root = (GameObject)Cached(path, () => Description.LoadPrefab(file + ".json", Path.GetFileName(path)));
-                if (type.IsAssignableFrom(typeof(GameObject))) return root;
-                return typeof(Component).IsAssignableFrom(type) || type.IsInterface ? root.GetComponent(type) : null;
+                var root = (GameObject)Cached(path, () => Description.Load(file + ".json", Path.GetFileName(path))[0]);
+                return root as T ?? root.GetComponent<T>();
             }
             if (File.Exists(file + ".bytes"))
-            {
-                Object text = Cached(path, () => new TextAsset(File.ReadAllBytes(file + ".bytes")) { name = Path.GetFileName(path) });
-                return type.IsInstanceOfType(text) ? text : null;
-            }
-            if (type == typeof(Object) || type.IsAbstract || type == typeof(GameObject) || typeof(Component).IsAssignableFrom(type) || !typeof(Object).IsAssignableFrom(type))
+                return Cached(path, () => new TextAsset { bytes = File.ReadAllBytes(file + ".bytes"), name = Path.GetFileName(path) }) as T;
+            if (typeof(T) == typeof(GameObject) || typeof(Component).IsAssignableFrom(typeof(T)))
                 return null;
-            return Cached(path + "|" + type.FullName, () =>
+            return (T)Cached(path + "|" + typeof(T).FullName, () =>
             {
-                var asset = (Object)Activator.CreateInstance(type);
+                var asset = Activator.CreateInstance<T>();
                 asset.name = Path.GetFileName(path);
                 return asset;
             });

@@ -47,11 +47,6 @@ namespace UnityEngine.SceneManagement
             }
             return roots.ToArray();
         }
-
-        public static bool operator ==(Scene a, Scene b) => a.Data == b.Data;
-        public static bool operator !=(Scene a, Scene b) => a.Data != b.Data;
-        public override bool Equals(object other) => other is Scene s && s.Data == Data;
-        public override int GetHashCode() => Data == null ? 0 : Data.GetHashCode();
     }
 
     public static class SceneManager
@@ -61,24 +56,6 @@ namespace UnityEngine.SceneManagement
         /// <summary>Loaded scenes, in load order (not DontDestroyOnLoad).</summary>
         public static int sceneCount => Engine.Scenes.Count;
         public static Scene GetSceneAt(int index) => new Scene(Engine.Scenes[index]);
-        public static Scene GetActiveScene() => new Scene(Engine.ActiveSceneData);
-
-        public static bool SetActiveScene(Scene scene)
-        {
-            if (!scene.isLoaded) return false;
-            Engine.ActiveScene = scene.Data;
-            return true;
-        }
-
-        /// <summary>The loaded scene of that name, else an invalid Scene.</summary>
-        public static Scene GetSceneByName(string name)
-        {
-            foreach (SceneData s in Engine.Scenes)
-            {
-                if (s.Name == name) return new Scene(s);
-            }
-            return default;
-        }
 
         /// <summary>
         /// Builds the scene's objects, then Awake/OnEnable of its active ones. Single first unloads the other
@@ -97,7 +74,7 @@ namespace UnityEngine.SceneManagement
                 foreach (SceneData s in Engine.Scenes.ToArray()) Unload(s);
             }
             var data = new SceneData(sceneName);
-            List<GameObject> roots = Description.LoadScene(file);
+            List<GameObject> roots = Description.Load(file);
             foreach (GameObject root in roots) root.PlaceIn(data);
             data.Loaded = true;
             Engine.Scenes.Add(data);
@@ -114,8 +91,6 @@ namespace UnityEngine.SceneManagement
             Unloading.Add(op);
             return op;
         }
-
-        public static AsyncOperation UnloadSceneAsync(string sceneName) => UnloadSceneAsync(GetSceneByName(sceneName));
 
         /// <summary>Moves a root object to another loaded scene.</summary>
         public static void MoveGameObjectToScene(GameObject go, Scene scene)
@@ -138,9 +113,8 @@ namespace UnityEngine.SceneManagement
 
         internal static void CompletePending()
         {
-            AsyncOperation[] ops = Unloading.ToArray();
+            foreach (AsyncOperation op in Unloading) op.isDone = true;
             Unloading.Clear();
-            foreach (AsyncOperation op in ops) op.isDone = true;
         }
     }
 }

@@ -11,8 +11,6 @@ namespace UnityEngine
         public static float timeScale { get; set; } = 1f;
         public static float deltaTime => Frame * timeScale;
         public static float smoothDeltaTime => deltaTime;
-        public static float unscaledDeltaTime => Frame;
-        public static float time => (float)Exact;
         public static int frameCount { get; private set; }
 
         internal static void Advance()

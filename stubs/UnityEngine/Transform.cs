@@ -1,6 +1,5 @@
 // Stand-in for Unity's engine (UnityEngine.Transform, RectTransform, Space): the hierarchy and 2D placement (rotation about z only).
 using System;
-using System.Collections;
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -12,13 +11,13 @@ namespace UnityEngine
     }
 
     /// <summary>Local position, z angle and scale; world values go through the parents (scale, then rotate, then move).</summary>
-    public class Transform : Component, IEnumerable
+    public class Transform : Component
     {
         internal Transform _parent;
         internal readonly List<Transform> _children = new List<Transform>();
         internal Vector3 _localPosition;
         internal float _angle;
-        internal Vector3 _localScale = new Vector3(1f, 1f, 1f);
+        internal Vector3 _localScale = Vector3.one;
 
         public Transform parent
         {
@@ -27,11 +26,6 @@ namespace UnityEngine
         }
 
         public Transform root => _parent == null ? this : _parent.root;
-        public int childCount => _children.Count;
-        public Transform GetChild(int index) => _children[index];
-        public IEnumerator GetEnumerator() => _children.ToArray().GetEnumerator();
-
-        public void SetParent(Transform parent) => SetParent(parent, true);
 
         /// <summary>worldPositionStays keeps the world position, angle and scale; an unparented object stays in its scene.</summary>
         public void SetParent(Transform parent, bool worldPositionStays)
@@ -42,13 +36,12 @@ namespace UnityEngine
             var scene = root.gameObject._scene;
             if (_parent != null) _parent._children.Remove(this);
             Attach(parent);
-            if (parent == null) gameObject.PlaceIn(scene);
-            else gameObject.PlaceIn(null);
+            gameObject.PlaceIn(parent == null ? scene : null);
             if (worldPositionStays)
             {
                 position = pos;
                 _angle = angle - (parent == null ? 0f : parent.WorldAngle);
-                Vector3 ps = parent == null ? new Vector3(1f, 1f, 1f) : parent.lossyScale;
+                Vector3 ps = parent == null ? Vector3.one : parent.lossyScale;
                 _localScale = new Vector3(Div(scale.x, ps.x), Div(scale.y, ps.y), Div(scale.z, ps.z));
             }
             Engine.Refresh(gameObject);
@@ -82,7 +75,7 @@ namespace UnityEngine
         {
             get
             {
-                Vector3 p = _parent == null ? new Vector3(1f, 1f, 1f) : _parent.lossyScale;
+                Vector3 p = _parent == null ? Vector3.one : _parent.lossyScale;
                 return new Vector3(p.x * _localScale.x, p.y * _localScale.y, p.z * _localScale.z);
             }
         }
@@ -101,16 +94,16 @@ namespace UnityEngine
             set { _angle = AngleOf(value) - (_parent == null ? 0f : _parent.WorldAngle); }
         }
 
-        public void Translate(float x, float y, float z, Space relativeTo = Space.Self) => Translate(new Vector3(x, y, z), relativeTo);
+        public void Translate(float x, float y, float z) => Translate(new Vector3(x, y, z));
 
-        /// <summary>Self: along this object's rotated axes (not scaled); World: as given.</summary>
-        public void Translate(Vector3 translation, Space relativeTo = Space.Self)
+        /// <summary>Along this object's rotated axes (not scaled), as Unity's Space.Self.</summary>
+        public void Translate(Vector3 translation)
         {
-            position += relativeTo == Space.World ? translation : Rotate(translation, WorldAngle);
+            position += Rotate(translation, WorldAngle);
         }
 
         /// <summary>Only z counts (2D).</summary>
-        public void Rotate(float xAngle, float yAngle, float zAngle, Space relativeTo = Space.Self)
+        public void Rotate(float xAngle, float yAngle, float zAngle)
         {
             _angle += zAngle;
         }
@@ -163,7 +156,6 @@ namespace UnityEngine
         public Vector2 anchorMax { get { return _anchorMax; } set { _anchorMax = value; } }
         public Vector2 pivot { get { return _pivot; } set { _pivot = value; } }
         public Vector2 sizeDelta { get { return _sizeDelta; } set { _sizeDelta = value; } }
-        public Vector2 anchoredPosition { get { return _anchored; } set { _anchored = value; } }
 
         private Rect ParentRect => _parent is RectTransform p ? p.rect : new Rect(0f, 0f, 0f, 0f);
 

@@ -14,11 +14,7 @@ public class tk2dBaseSprite : MonoBehaviour
     }
 
     /// <summary>The name of the sprite shown (the host's `show` prints it).</summary>
-    public string SpriteName
-    {
-        get { return _spriteName; }
-        set { _spriteName = value; }
-    }
+    public string SpriteName => _spriteName;
 
     public void SetSprite(string name)
     {

@@ -12,7 +12,6 @@ namespace Hive.Ads
 
     public class AppodealResult
     {
-        public bool Shown;
         public bool Watched;
     }
 
@@ -43,8 +42,7 @@ namespace Hive.Ads
         {
             var shown = IsLoaded(type);
             Debug.Log("Appodeal: show " + type + (shown ? " -> watched" : " -> not loaded"));
-            if (callback != null)
-                callback(type, new AppodealResult { Shown = shown, Watched = shown });
+            callback(type, new AppodealResult { Watched = shown });
         }
     }
 }

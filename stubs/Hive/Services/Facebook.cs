@@ -15,18 +15,17 @@ namespace Hive
     public class FBUser
     {
         public string Id;
-        public string Name;
         public int Score;
     }
 
     public static class FBHelper
     {
+        /// <summary>The submitted scores, by user id.</summary>
         private static readonly Dictionary<string, int> _submitted = new Dictionary<string, int>();
 
         public static Vector2 DefaultUserPictureSize { get; set; }
         public static int LeadersMaxCount { get; set; }
         public static FBUser User { get; private set; }
-        private static readonly List<FBUser> Leaders = new List<FBUser>();
 
         public static void Init(Action<FBEventArgs> callback)
         {
@@ -48,28 +47,22 @@ namespace Hive
             FB.IsLoggedIn = false;
             AccessToken.CurrentAccessToken = null;
             User = null;
-            Leaders.Clear();
             Debug.Log("FBHelper: logged out");
         }
 
         public static void LoadUserData(Action<FBEventArgs> callback = null)
         {
             if (FB.IsLoggedIn && User == null)
-                User = new FBUser { Id = AccessToken.CurrentAccessToken.UserId, Name = "Local User" };
-            Debug.Log("FBHelper: user data " + (User != null ? User.Name : "unavailable"));
+                User = new FBUser { Id = AccessToken.CurrentAccessToken.UserId };
+            Debug.Log("FBHelper: user data " + (User != null ? User.Id : "unavailable"));
             Done(callback, User != null);
         }
 
         /// <summary>The best submitted scores, at most LeadersMaxCount.</summary>
         public static void LoadLeadersData(Action<FBEventArgs> callback = null)
         {
-            Leaders.Clear();
-            if (FB.IsLoggedIn)
-            {
-                Leaders.AddRange(_submitted.OrderByDescending(s => s.Value).Take(LeadersMaxCount)
-                    .Select(s => new FBUser { Id = s.Key, Name = s.Key, Score = s.Value }));
-            }
-            Debug.Log("FBHelper: leaders: " + string.Join(", ", Leaders.Select(l => l.Name + " " + l.Score)));
+            var leaders = _submitted.OrderByDescending(s => s.Value).Take(FB.IsLoggedIn ? LeadersMaxCount : 0);
+            Debug.Log("FBHelper: leaders: " + string.Join(", ", leaders.Select(s => s.Key + " " + s.Value)));
             Done(callback, FB.IsLoggedIn);
         }
 

@@ -7,7 +7,6 @@ namespace Hive.GameCenter
 {
     public enum DataSource
     {
-        Local,
         Native
     }
 

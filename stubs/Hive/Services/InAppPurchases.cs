@@ -16,11 +16,9 @@ namespace Hive.InAppPurchases
         public InAppProduct(string identifier, InAppProductType type)
         {
             Identifier = identifier;
-            Type = type;
         }
 
         public string Identifier { get; }
-        public InAppProductType Type { get; }
         /// <summary>Store data: none without a store (0 and null).</summary>
         public float Price { get; }
         public string CurrencyCode { get; }
@@ -34,15 +32,11 @@ namespace Hive.InAppPurchases
 
     public class InAppPurchaseEventArgs : EventArgs
     {
-        public InAppProduct Product;
         public bool Succeeded;
     }
 
     public static class InAppPurchases
     {
-        /// <summary>For tests only: set by a test's own call to have purchases and restores answer paid.</summary>
-        public static bool TestAnswersPaid;
-
         public static List<InAppProduct> Products { get; } = new List<InAppProduct>();
         public static bool RequestProductsDataOnStartup { get; set; }
         /// <summary>No store, so no intentions.</summary>
@@ -66,16 +60,14 @@ namespace Hive.InAppPurchases
 
         public static void Purchase(InAppProduct product, EventHandler<InAppPurchaseEventArgs> callback)
         {
-            Debug.Log("InAppPurchases: purchase " + product.Identifier + " -> " + (TestAnswersPaid ? "paid" : "unpaid"));
-            if (callback != null)
-                callback(null, new InAppPurchaseEventArgs { Product = product, Succeeded = TestAnswersPaid });
+            Debug.Log("InAppPurchases: purchase " + product.Identifier + " -> unpaid");
+            callback(null, new InAppPurchaseEventArgs());
         }
 
         public static void RestorePurchases(EventHandler<InAppPurchaseEventArgs> callback)
         {
-            Debug.Log("InAppPurchases: restore -> " + (TestAnswersPaid ? "restored" : "nothing to restore"));
-            if (callback != null)
-                callback(null, new InAppPurchaseEventArgs { Succeeded = TestAnswersPaid });
+            Debug.Log("InAppPurchases: restore -> nothing to restore");
+            callback(null, new InAppPurchaseEventArgs());
         }
     }
 }

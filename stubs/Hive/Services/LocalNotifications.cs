@@ -7,11 +7,11 @@ namespace Hive
 {
     public static class LocalNotifications
     {
-        private static readonly Dictionary<string, DateTime> _scheduled = new Dictionary<string, DateTime>();
+        private static readonly HashSet<string> _scheduled = new HashSet<string>();
 
         public static void Schedule(string id, string text, DateTime fireTime)
         {
-            _scheduled[id] = fireTime;
+            _scheduled.Add(id);
             Debug.Log("LocalNotifications: " + id + " at " + fireTime.ToString("u") + ": " + text);
         }
 
