@@ -6,7 +6,7 @@ public class BoosterTests
     public void BoostersDestroyRaiseAndBuyFromTheShopWhenNoneLeft()
     {
         // Level 6: fours at (3, 2) and its neighbours; no Max booster left, 50 credits.
-        var host = Shown.At(6, ", \"Tutorial.Booster.Plus\": true, \"Player.Booster.Max\": 0");
+        var host = PlayerSave.Host(6, "\"Tutorial.Booster.Plus\": true, \"Player.Booster.Max\": 0");
         string output = host.Run("tap PlayButton", "wait 3",
             "tap BoosterDestroy", "tap Cell[2, 2]", "wait 2",
             "tap BoosterMax", "tap BuyMaxBooster", "tap BoostersCloseButton", "tap Cell[3, 2]", "wait 2",
@@ -22,7 +22,7 @@ public class BoosterTests
         Assert.Equal("+", Shown.Label(show, "BoosterMax"));
         Assert.Equal("3", Shown.Label(show, "BoosterPlus"));
         Assert.Equal("20", Shown.Label(show, "CreditsCounter"));
-        var saved = Shown.Saved(host);
+        var saved = PlayerSave.Read(host);
         Assert.Equal(0, (int)saved["Player.Booster.Max"]);
         Assert.Equal(20, (int)saved["Player.Credits"]);
     }
@@ -38,7 +38,7 @@ public class BoosterTests
     [InlineData(7, "BoosterShuffle", "Shuffle", -1, -1, "BoosterPlus")]
     public void BoosterTutorialLocksTheBoardUntilTheBoosterIsUsed(int level, string booster, string tutorial, int x, int y, string other)
     {
-        var host = Shown.At(level);
+        var host = PlayerSave.Host(level);
         var commands = new List<string> { "tap PlayButton", "wait 3", "swipe Cell[3, 2] right", "wait 1" };
         if (other != null)
             commands.AddRange(new[] { "tap " + other, "tap Cell[3, 2]", "wait 1" });
@@ -59,7 +59,7 @@ public class BoosterTests
         Assert.Equal("3", Shown.Label(show, booster));
         if (other != null)
             Assert.Equal("4", Shown.Label(show, other));
-        Assert.True((bool)Shown.Saved(host)["Tutorial.Booster." + tutorial]);
+        Assert.True((bool)PlayerSave.Read(host)["Tutorial.Booster." + tutorial]);
         Assert.Contains("Sfx: dice_", swipes[1]);
     }
 }

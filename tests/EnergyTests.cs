@@ -5,7 +5,7 @@ public class EnergyTests
     [Fact]
     public void PlayWithoutEnergyOpensTheEnergyDialogWhichRefillsForCreditsAndStartsTheGame()
     {
-        var host = Shown.At(8, ", \"Player.Energy\": 0, \"Player.Credits\": 100");
+        var host = PlayerSave.Host(8, "\"Player.Energy\": 0, \"Player.Credits\": 100");
         string output = host.Run("tap PlayButton", "wait 1", "show", "tap EnergyCreditsButton", "wait 3", "pause");
 
         Assert.Contains("Dialog opened: EnergyDialog", Shown.After(output, "tap PlayButton")[0]);
@@ -13,7 +13,7 @@ public class EnergyTests
         string refill = string.Concat(Shown.After(output, "tap EnergyCreditsButton")[0], Shown.After(output, "wait 3")[0]);
         Assert.Contains("Dialog closed: EnergyDialog (POSITIVE)", refill);
         Assert.Contains("Scene loaded: Gameplay", refill);
-        var saved = Shown.Saved(host);
+        var saved = PlayerSave.Read(host);
         Assert.Equal(5, (int)saved["Player.Energy"]);
         Assert.Equal(25, (int)saved["Player.Credits"]);
     }
@@ -21,12 +21,12 @@ public class EnergyTests
     [Fact]
     public void AVideoGivesTwoEnergyAndTheDialogClosesItself()
     {
-        var host = Shown.At(8, ", \"Player.Energy\": 0");
+        var host = PlayerSave.Host(8, "\"Player.Energy\": 0");
         string output = host.Run("tap PlayButton", "wait 1", "tap EnergyVideoButton", "wait 3", "pause");
 
         Assert.Contains("Dialog opened: EnergyDialog", Shown.After(output, "tap PlayButton")[0]);
         Assert.Contains("Dialog closed: EnergyDialog (POSITIVE)", string.Concat(Shown.After(output, "tap EnergyVideoButton")[0], Shown.After(output, "wait 3")[0]));
-        Assert.Equal(2, (int)Shown.Saved(host)["Player.Energy"]);
+        Assert.Equal(2, (int)PlayerSave.Read(host)["Player.Energy"]);
     }
 
     /// <summary>One energy per full 30 minutes since the last use, kept partial progress, capped at 5 (7 with the pig).</summary>
@@ -41,10 +41,10 @@ public class EnergyTests
         foreach (var c in cases)
         {
             long lastUse = now.AddMinutes(-c.minutesAgo).Ticks;
-            var host = Shown.At(8, $", \"Player.Energy\": {c.energy}, \"Player.PigBought\": {(c.pig ? "true" : "false")}, \"Player.EnergyLastUse\": {lastUse}");
+            var host = PlayerSave.Host(8, $"\"Player.Energy\": {c.energy}, \"Player.PigBought\": {(c.pig ? "true" : "false")}, \"Player.EnergyLastUse\": {lastUse}");
             host.Run("wait 1", "pause");
 
-            var saved = Shown.Saved(host);
+            var saved = PlayerSave.Read(host);
             Assert.True(c.expected == (int)saved["Player.Energy"], $"{c}: energy {saved["Player.Energy"]}");
             // Below the cap the clock moves on by whole periods only, keeping the part of the next one.
             if (c.expected < (c.pig ? 7 : 5))

@@ -1,5 +1,4 @@
 using System.Security.Cryptography;
-using System.Text.Json.Nodes;
 using System.Text.RegularExpressions;
 using UnityEngine;
 
@@ -28,13 +27,13 @@ public class GameplayTests
         Assert.Contains("[Dice1]", Inside(show, 3, 3));
         Assert.DoesNotContain("BoosterDestroy", show);
 
-        show = Shows(Round(4).Run("tap PlayButton", "wait 3", "show"))[0];
+        show = Shows(PlayerSave.Host(4).Run("tap PlayButton", "wait 3", "show"))[0];
         Assert.Contains("LevelLabel \"LEVEL 4\"", show);
         Assert.Equal("30", Counter(show, "MovesCounter"));
         Assert.Contains("BoostersBar\n    BoosterDestroy\n", show);
         Assert.DoesNotContain("BoosterMax", show);
 
-        string tired = Round(4, $", \"Player.Energy\": 0, \"Player.EnergyLastUse\": {DateTime.UtcNow.Ticks}")
+        string tired = PlayerSave.Host(4, $"\"Player.Energy\": 0, \"Player.EnergyLastUse\": {DateTime.UtcNow.Ticks}")
             .Run("tap PlayButton", "wait 2");
         Assert.Contains("Dialog opened: EnergyDialog", tired);
         Assert.DoesNotContain("Scene loaded: Gameplay", tired);
@@ -59,7 +58,7 @@ public class GameplayTests
     [Fact]
     public void TwoFivesMergedStrikeTheirColumnDropTheCrystalAndTheTutorialGoesOn()
     {
-        string output = Round(-5).Run("tap PlayButton", "wait 3", "swipe Cell[4, 3] down", "wait 0.5", "show", "wait 6");
+        string output = PlayerSave.Host(-5).Run("tap PlayButton", "wait 3", "swipe Cell[4, 3] down", "wait 0.5", "show", "wait 6");
         Assert.Contains("Sfx: dice_combo", After(output, "swipe Cell[4, 3] down"));
         Assert.Contains("LightningBoltPath(Clone)", Shows(output)[0]);
         Assert.Contains("Sfx: Crystal_land", output);
@@ -71,7 +70,7 @@ public class GameplayTests
     [Fact]
     public void ACrystalFallingOffTheFloorRaisesTheScoreAndReachingTheTargetWins()
     {
-        var host = Round(3);
+        var host = PlayerSave.Host(3);
         WriteRound(host, 1, OneCrystalToGo);
         string output = host.Run("tap PlayButton", "wait 3", "show", "swipe Cell[0, 0] right", "wait 5", "show");
         string[] shows = Shows(output);
@@ -89,7 +88,7 @@ public class GameplayTests
     [Fact]
     public void ObstaclesZeroDropsSkullCountsDownAndFreezesMossSpreadsAndMatchingBreaksTheIce()
     {
-        var host = Round(52);
+        var host = PlayerSave.Host(52);
         WriteRound(host, 0,
             "# # # # # # # #", "# # # # # # # #", "# # # # # # # #", "# # # # # # # #", "# # # # # # # #",
             "# # # 3 # # # #",
@@ -130,7 +129,7 @@ public class GameplayTests
     [Fact]
     public void WinningATutorialGoesStraightOnAndAMilestoneShowsTheCupThenLevelCompleted()
     {
-        var tutorial = Round(-1);
+        var tutorial = PlayerSave.Host(-1);
         string output = tutorial.Run("tap PlayButton", "wait 3", "swipe Cell[4, 4] left",
             "swipe Cell[4, 5] right", "swipe Cell[4, 4] left", "swipe Cell[4, 3] right", "wait 8", "show", "pause");
         Assert.Contains("Sfx: dice_wrong\n", After(output, "swipe Cell[4, 4] left"));
@@ -138,9 +137,9 @@ public class GameplayTests
         Assert.DoesNotContain("Dialog opened", output);
         Assert.DoesNotContain("progression Complete", output);
         Assert.Contains("LevelLabel \"LEVEL 1\"", Shows(output)[0]);
-        Assert.Equal(1, Saved(tutorial, "Player.Level"));
+        Assert.Equal(1, (int)PlayerSave.Read(tutorial)["Player.Level"]);
 
-        var milestone = Round(9);
+        var milestone = PlayerSave.Host(9);
         WriteRound(milestone, 1, OneCrystalToGo);
         output = milestone.Run("tap PlayButton", "wait 3", "swipe Cell[0, 0] right", "wait 5",
             "tap CupFullscreenTap", "wait 3", "show", "tap MessageFullscreenTap", "wait 3", "show", "pause");
@@ -149,8 +148,8 @@ public class GameplayTests
         string[] shows = Shows(output);
         Assert.Contains("Text \"LEVEL COMPLETED!\"", shows[0]);
         Assert.Contains("LevelLabel \"LEVEL 10\"", shows[1]);
-        Assert.Equal(10, Saved(milestone, "Player.Level"));
-        Assert.Equal(1, Saved(milestone, "Player.WinStreak"));
+        Assert.Equal(10, (int)PlayerSave.Read(milestone)["Player.Level"]);
+        Assert.Equal(1, (int)PlayerSave.Read(milestone)["Player.WinStreak"]);
     }
 
     // Rule: a swipe merges only onto an equal free die; an unequal one bumps back, and a move off the board,
@@ -158,7 +157,7 @@ public class GameplayTests
     [Fact]
     public void MergeBumpAndBlockedMoves()
     {
-        var host = Round(8);
+        var host = PlayerSave.Host(8);
         WriteRound(host, 0,
             "# # # # # # # #C", "# # # # # # # #", "# # # # # # # #", "# # # # # # # #", "# # # # # # # #",
             "# # # # # # # #", "# # # # # # # #", "# # # # # # # #",
@@ -187,7 +186,7 @@ public class GameplayTests
     [Fact]
     public void LightningChainsAcrossAndIcedDiceOnlyLoseTheIce()
     {
-        var host = Round(8);
+        var host = PlayerSave.Host(8);
         WriteRound(host, 0,
             "# # # # # #C # #", "# # # # # # # #", "# # # # # # # #", "# # # # # # # #", "# # # # # # # #", "# # # # # # # #",
             "# # # # 4 # # 3",
@@ -206,7 +205,7 @@ public class GameplayTests
     [Fact]
     public void WithNoMoveLeftTheBoardShufflesAndTheFourthShuffleInARowEndsTheGame()
     {
-        var host = Round(3);
+        var host = PlayerSave.Host(3);
         WriteRound(host, 0,
             "# # # # # # # #C", "# # # # # # # #", "# # # # # # # #", "# # # # # # # #", "# # # # # # # #",
             "# # # # # # # #", "# # # # # # # #", "# # # # # # # #",
@@ -243,15 +242,6 @@ public class GameplayTests
         "C # # # # # # #",
         "1 1 2 2 # # # #",
     };
-
-    /// <summary>A player at this level, with today's daily bonus taken so no dialog opens in the menu.</summary>
-    private static Host Round(int level, string more = "")
-    {
-        var host = new Host();
-        host.Save("PlayerData.json", $"{{\"Player.Level\": {level}, \"Player.LevelsVersion\": 3, " +
-            $"\"Player.DailyBonus.Taken\": true, \"Player.DailyBonus.LastTime\": {DateTime.UtcNow.Ticks}{more}}}");
-        return host;
-    }
 
     /// <summary>
     /// Writes a running round as GameSession saves it (Storage: the bytes, their SHA-256, and a .bak copy), with
@@ -322,10 +312,6 @@ public class GameplayTests
         return string.Join("|", lines.Skip(i + 1).TakeWhile(l => l.Length - l.TrimStart().Length > depth)
             .Select(l => l.Trim()).Where(l => !l.StartsWith("Sparkle")));
     }
-
-    /// <summary>A number in the player's save file.</summary>
-    private static int Saved(Host host, string name) =>
-        JsonNode.Parse(host.ReadSave("PlayerData.json"))[name].GetValue<int>();
 
     /// <summary>The label text of a UiBar counter.</summary>
     private static string Counter(string show, string name) =>

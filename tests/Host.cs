@@ -1,4 +1,6 @@
 using System.Diagnostics;
+using System.Text.Json.Nodes;
+using System.Text.RegularExpressions;
 
 namespace Tests;
 
@@ -33,4 +35,25 @@ public sealed class Host
 
     /// <summary>Writes a file into the save folder before a run, e.g. Save("PlayerData.json", json).</summary>
     public void Save(string name, string text) => File.WriteAllText(Path.Combine(DataPath, name), text);
+}
+
+/// <summary>Player saves for the runs, and reading them back.</summary>
+static class PlayerSave
+{
+    /// <summary>A save at a level (no migration), today's daily bonus taken, plus extra "name": value pairs.</summary>
+    public static string At(int level, string extra = "") =>
+        $"{{\"Player.Level\": {level}, \"Player.LevelsVersion\": 3, \"Player.DailyBonus.Taken\": true, " +
+        $"\"Player.DailyBonus.LastTime\": {DateTime.UtcNow.Ticks}{(extra == "" ? "" : ", " + extra)}}}";
+
+    /// <summary>A host whose player starts from that save.</summary>
+    public static Host Host(int level, string extra = "")
+    {
+        var host = new Host();
+        host.Save("PlayerData.json", At(level, extra));
+        return host;
+    }
+
+    public static JsonObject Read(Host host) => JsonNode.Parse(host.ReadSave("PlayerData.json")).AsObject();
+
+    public static int Count(string text, string part) => Regex.Matches(text, Regex.Escape(part)).Count;
 }

@@ -1,21 +1,9 @@
-using System.Text.Json.Nodes;
 
 namespace Tests;
 
-/// <summary>T2's helpers: a player save to start from, and reading what the host printed.</summary>
+/// <summary>Reading what the host printed.</summary>
 internal static class Shown
 {
-    /// <summary>A host whose player is at LEVEL (save migrations done, daily bonus taken today); MORE adds JSON members.</summary>
-    public static Host At(int level, string more = "")
-    {
-        var host = new Host();
-        host.Save("PlayerData.json", $"{{\"Player.Level\": {level}, \"Player.LevelsVersion\": 3, \"Player.DailyBonus.Taken\": true, " +
-            $"\"Player.DailyBonus.LastTime\": {DateTime.UtcNow.Ticks}{more}}}");
-        return host;
-    }
-
-    public static JsonObject Saved(Host host) => JsonNode.Parse(host.ReadSave("PlayerData.json")).AsObject();
-
     /// <summary>What each run of COMMAND printed, up to the next command.</summary>
     public static string[] After(string output, string command) =>
         output.Split("\n> " + command + "\n").Skip(1).Select(s => ("\n" + s).Split("\n> ")[0]).ToArray();
@@ -62,7 +50,7 @@ public class LoseTests
     public void OutOfMovesOffersTurnsForCreditsThenGameOverSpendsEnergyAndShowsTheResult()
     {
         // Level 6 holds fours at (3, 2) and its neighbours: two sure merges to spend the last moves.
-        var host = Shown.At(6, ", \"Tutorial.Booster.Plus\": true");
+        var host = PlayerSave.Host(6, "\"Tutorial.Booster.Plus\": true");
         string output = host.Run("tap PlayButton", "wait 3", OneMoveLeft, "swipe Cell[3, 2] right", "wait 2", "pause", "resume",
             "tap ContinueButton", "wait 1", "show",
             OneMoveLeft, "swipe Cell[2, 2] right", "wait 2", "tap TurnsOutCloseButton", "wait 5", "show",
@@ -79,7 +67,7 @@ public class LoseTests
         Assert.Equal("4/5", Shown.Label(shows[1], "EnergyLabel"));
         Assert.Contains("ReplayButton", shows[1]);
         Assert.Contains("Scene loaded: MainMenu", string.Concat(Shown.After(output, "tap ResultMenuButton")[0], Shown.After(output, "wait 3")[1]));
-        var saved = Shown.Saved(host);
+        var saved = PlayerSave.Read(host);
         Assert.Equal(4, (int)saved["Player.Energy"]);
         Assert.Equal(25, (int)saved["Player.Credits"]);
         Assert.False(File.Exists(Path.Combine(host.DataPath, "session.dat")), "the lost round's session was kept");
@@ -89,7 +77,7 @@ public class LoseTests
     [Fact]
     public void ContinueNeedsCreditsAndTheVideoContinueIsOfferedOncePerRound()
     {
-        var host = Shown.At(6, ", \"Tutorial.Booster.Plus\": true, \"Player.Credits\": 10");
+        var host = PlayerSave.Host(6, "\"Tutorial.Booster.Plus\": true, \"Player.Credits\": 10");
         string output = host.Run("tap PlayButton", "wait 3", OneMoveLeft, "swipe Cell[3, 2] right", "wait 2",
             "tap ContinueButton", "wait 1", "show", "tap TurnsOutVideoButton", "wait 1", "show",
             OneMoveLeft, "swipe Cell[2, 2] right", "wait 2", "show");
@@ -108,7 +96,7 @@ public class LoseTests
     [Fact]
     public void ReplayWithTheLastEnergySpentGoesToTheMenuAndOffersEnergy()
     {
-        var host = Shown.At(8, ", \"Player.Energy\": 1");
+        var host = PlayerSave.Host(8, "\"Player.Energy\": 1");
         string output = host.Run("tap PlayButton", "wait 3", "tap MenuButton", "tap OptionsExitButton", "wait 1",
             "tap ReplayButton", "wait 4");
 

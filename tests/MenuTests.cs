@@ -1,20 +1,5 @@
-using System.Text.Json.Nodes;
-using System.Text.RegularExpressions;
 
 namespace Tests;
-
-/// <summary>Player saves for the runs, and reading them back.</summary>
-static class PlayerSave
-{
-    /// <summary>A save at a level (no migration), today's daily bonus taken, plus extra "name": value pairs.</summary>
-    public static string At(int level, string extra = "") =>
-        $"{{\"Player.Level\": {level}, \"Player.LevelsVersion\": 3, \"Player.DailyBonus.Taken\": true, " +
-        $"\"Player.DailyBonus.LastTime\": {DateTime.UtcNow.Ticks}{(extra == "" ? "" : ", " + extra)}}}";
-
-    public static JsonObject Read(Host host) => JsonNode.Parse(host.ReadSave("PlayerData.json")).AsObject();
-
-    public static int Count(string text, string part) => Regex.Matches(text, Regex.Escape(part)).Count;
-}
 
 public class MenuTests
 {
@@ -65,8 +50,7 @@ public class MenuTests
     [Fact]
     public void BuyingThePigGivesGlassesAndSevenEnergy()
     {
-        var host = new Host();
-        host.Save("PlayerData.json", PlayerSave.At(3, "\"Player.Credits\": 2600"));
+        var host = PlayerSave.Host(3, "\"Player.Credits\": 2600");
         string output = host.Run("tap Pig", "wait 1", "tap BuyPigButton", "wait 4", "show", "tap Pig", "wait 1", "pause");
 
         Assert.Equal(1, PlayerSave.Count(output, "Dialog opened: PigDialog"));
@@ -81,8 +65,7 @@ public class MenuTests
     [Fact]
     public void LeaderboardSyncSetsTheRoundInTheMenuAndReloadsTheBoardInGame()
     {
-        var host = new Host();
-        host.Save("PlayerData.json", PlayerSave.At(8));
+        var host = PlayerSave.Host(8);
         string output = host.Run("menu AppDelegate Simulate GC sync (level + 1)", "tap PlayButton", "wait 3",
             "menu AppDelegate Simulate GC sync (level + 1)", "wait 1", "show", "tap MessageFullscreenTap", "wait 4", "show", "pause");
 
@@ -98,8 +81,7 @@ public class MenuTests
     [Fact]
     public void EditorCommandsRunInTheMenuAndInGame()
     {
-        var host = new Host();
-        host.Save("PlayerData.json", PlayerSave.At(19));
+        var host = PlayerSave.Host(19);
         string output = host.Run("menu Background Switch to SKY view", "wait 1", "show",
             "menu Background Switch to CAVE view", "menu Background Switch colors to DESERT", "menu Sky Fill Stars from childs",
             "menu MainMenu -1 Energy", "menu MainMenu Empty Energy", "wait 1", "show",

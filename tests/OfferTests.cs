@@ -10,8 +10,7 @@ public class OfferTests
     [Fact]
     public void SaucerTapsPayTripleWithThePigAndTierFiveOpensGoldBonus()
     {
-        var host = new Host();
-        host.Save("PlayerData.json", PlayerSave.At(6, "\"Player.PigBought\": true, \"Player.Credits\": 100"));
+        var host = PlayerSave.Host(6, "\"Player.PigBought\": true, \"Player.Credits\": 100");
         string output = host.Run("tap PlayButton", "wait 3", "menu GameManager Create UFO", "wait 2",
             "tap Ufo(Clone)", "tap Ufo(Clone)", "tap Ufo(Clone)", "wait 3", "tap GoldBonusPlayVideoButton", "wait 4", "pause");
 
@@ -27,8 +26,7 @@ public class OfferTests
     [Fact]
     public void FirstOfferAfterAWinFromLevel30ShowsBundleAndSaleTimerAndStaysUnpaid()
     {
-        var host = new Host();
-        host.Save("PlayerData.json", PlayerSave.At(30, "\"Player.PigWasOpened\": true"));
+        var host = PlayerSave.Host(30, "\"Player.PigWasOpened\": true");
         string output = host.Run("tap PlayButton", "wait 3", "menu GameManager Level Up", "wait 4",
             "tap MessageFullscreenTap", "wait 3", "show", "tap BundleBuyButton", "wait 1", "tap BundleCloseButton", "wait 2",
             "tap MenuButton", "wait 1", "show", "tap OptionsSaleTimer", "wait 1", "pause");
@@ -59,17 +57,15 @@ public class OfferTests
     [Fact]
     public void BundleOffersFollowTheirOrderAndWaitForTheSaleToEnd()
     {
-        var noPig = new Host();
-        noPig.Save("PlayerData.json", PlayerSave.At(31,
-            "\"Player.PigWasOpened\": true, \"Player.ActiveBundle\": 1, \"Player.LastSuperBundle\": 1, \"Player.LastBundleWasBought\": true"));
+        var noPig = PlayerSave.Host(31,
+            "\"Player.PigWasOpened\": true, \"Player.ActiveBundle\": 1, \"Player.LastSuperBundle\": 1, \"Player.LastBundleWasBought\": true");
         string output = noPig.Run(Wins(true, true, true, true, false, true));
         Assert.Equal(new[] { "Mega Bundle (-40%)", "Super Bundle (-45%)", "Super Bundle (-60%)", "Mega Bundle (-60%)", "Super Bundle (-60%)" },
             Offers(output));
         Assert.Contains("Dialog opened: MegaBundleDialog", output);
 
-        var pig = new Host();
-        pig.Save("PlayerData.json", PlayerSave.At(31,
-            "\"Player.PigBought\": true, \"Player.ActiveBundle\": 2, \"Player.LastSuperBundle\": 2, \"Player.LastBundleWasBought\": true"));
+        var pig = PlayerSave.Host(31,
+            "\"Player.PigBought\": true, \"Player.ActiveBundle\": 2, \"Player.LastSuperBundle\": 2, \"Player.LastBundleWasBought\": true");
         Assert.Equal(new[] { "Super Bundle (-45%)", "Super Bundle (-60%)", "Super Bundle (-60%)" }, Offers(pig.Run(Wins(true, true, true))));
     }
 }

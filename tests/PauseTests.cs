@@ -7,7 +7,7 @@ public class PauseTests
     {
         // Three energy, the next one 20 minutes on its way: the exit must not restart its clock.
         long lastUse = DateTime.UtcNow.AddMinutes(-20).Ticks;
-        var host = Shown.At(8, $", \"Player.Energy\": 3, \"Player.EnergyLastUse\": {lastUse}");
+        var host = PlayerSave.Host(8, $"\"Player.Energy\": 3, \"Player.EnergyLastUse\": {lastUse}");
         string output = host.Run("tap PlayButton", "wait 3", "tap MenuButton", "wait 1", "show",
             "tap ResumeButton", "tap MenuButton", "tap HintsButton", "wait 1", "show", "wait 3", "show",
             "tap HowToPlayCloseButton", "tap OptionsExitButton", "wait 1", "show", "tap ReplayButton", "wait 4", "pause");
@@ -29,7 +29,7 @@ public class PauseTests
         Assert.StartsWith("09:", Shown.Label(shows[3], "EnergyTimer"));
         Assert.Contains("ResultDialog", shows[3]);
         Assert.Contains("Scene loaded: Gameplay", Shown.After(output, "wait 4")[0]);
-        var saved = Shown.Saved(host);
+        var saved = PlayerSave.Read(host);
         Assert.Equal(2, (int)saved["Player.Energy"]);
         Assert.Equal(lastUse, (long)saved["Player.EnergyLastUse"]);
         Assert.DoesNotContain("Exception", output);
@@ -38,16 +38,16 @@ public class PauseTests
     [Fact]
     public void TheHintButtonShowsHowToPlayUpToLevel25Only()
     {
-        string output = Shown.At(25).Run("tap PlayButton", "wait 3", "tap HintButton");
+        string output = PlayerSave.Host(25).Run("tap PlayButton", "wait 3", "tap HintButton");
         Assert.Contains("Dialog opened: HowToPlayDialog", Shown.After(output, "tap HintButton")[0]);
-        output = Shown.At(26).Run("tap PlayButton", "wait 3", "show");
+        output = PlayerSave.Host(26).Run("tap PlayButton", "wait 3", "show");
         Assert.DoesNotContain("HintButton", Shown.Shows(output)[0]);
     }
 
     [Fact]
     public void BackAsksBeforeQuittingTheMenuAndPausesTheGame()
     {
-        string output = Shown.At(8).Run("back", "tap ExitConfirmationPlayButton", "tap PlayButton", "wait 3",
+        string output = PlayerSave.Host(8).Run("back", "tap ExitConfirmationPlayButton", "tap PlayButton", "wait 3",
             "back", "wait 1", "show", "tap OptionsExitButton", "wait 1", "tap ResultMenuButton", "wait 3",
             "back", "tap ExitConfirmationExitButton", "tap PlayButton");
 

@@ -87,8 +87,7 @@ public class SaveTests
     [Fact]
     public void PauseSavesTheRoundAndNotificationsAndANewLaunchResumesIt()
     {
-        var host = new Host();
-        host.Save("PlayerData.json", PlayerSave.At(8));
+        var host = PlayerSave.Host(8);
         string first = host.Run("menu MainMenu Empty Energy", "pause", "resume", "tap PlayButton", "wait 1",
             "tap EnergyVideoButton", "wait 4", "menu GameManager Whoosh! And one move left!", "wait 1", "show", "pause");
         Assert.True(File.Exists(Path.Combine(host.DataPath, "session.dat")));
