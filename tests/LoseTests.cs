@@ -1,4 +1,3 @@
-
 namespace Tests;
 
 /// <summary>Reading what the host printed.</summary>
