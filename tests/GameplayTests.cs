@@ -182,7 +182,7 @@ public class GameplayTests
     }
 
     // Rule: two fives strike their row; a five on it strikes its column across; iced dice lose the ice and stay,
-    // the others are destroyed.
+    // the others are destroyed, and the bolts are gone.
     [Fact]
     public void LightningChainsAcrossAndIcedDiceOnlyLoseTheIce()
     {
@@ -199,6 +199,7 @@ public class GameplayTests
         foreach (var (x, y) in new[] { (0, 0), (1, 0), (2, 0), (4, 0), (4, 1), (4, 2) })
             Assert.DoesNotContain("Dice", Inside(show, x, y));
         Assert.Equal("Dice(Clone) [Dice3]", Inside(show, 7, 0));
+        Assert.DoesNotContain("LightningBoltPath", show);
     }
 
     // Rule: with no move left the board shuffles; a fourth shuffle in a row ends the game.

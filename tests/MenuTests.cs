@@ -36,6 +36,9 @@ public class MenuTests
         string first = host.Run("wait 1", "tap PlayButton", "wait 3", "menu GameManager Level Up", "wait 4",
             "tap MessageFullscreenTap", "wait 1", "show", "wait 3", "pause");
         string second = host.Run("wait 2", "show");
+        var menuHost = new Host();
+        menuHost.Save("PlayerData.json", "{\"Player.Level\": 8, \"Player.LevelsVersion\": 3}");
+        string menu = menuHost.Run("wait 2", "tap PlayButton", "wait 2");
 
         // Level 6 in the menu has none; the win to level 7 brings day 0: 25 credits.
         Assert.True(first.IndexOf("Dialog opened: DailyBonusDialog") > first.IndexOf("Dialog closed: MessageDialog"));
@@ -44,6 +47,9 @@ public class MenuTests
         Assert.Equal(75, (int)save["Player.Credits"]);
         Assert.Equal(1, (int)save["Player.DailyBonus.Num"]);
         Assert.DoesNotContain("DailyBonusDialog", second);
+        // In the menu the dialog covers the Play button.
+        Assert.Contains("PlayButton is under the open dialog DailyBonusDialog", menu);
+        Assert.DoesNotContain("Scene loaded: Gameplay", menu);
     }
 
     [Fact]
@@ -75,6 +81,23 @@ public class MenuTests
         var save = PlayerSave.Read(host);
         Assert.Equal(10, (int)save["Player.Level"]);
         Assert.True((bool)save["Tutorial.Booster.Shuffle"]);
+    }
+
+    [Fact]
+    public void ANativeScoreAheadOfALostSaveSetsTheRoundAtLaunch()
+    {
+        var host = PlayerSave.Host(30);
+        host.Run("pause");
+        host.Save("PlayerData.json", PlayerSave.At(8));
+        string behind = host.Run("pause");
+        string even = host.Run("pause");
+
+        Assert.Contains("leaderboard LEADERBOARD_ID_PLACEHOLDER synced to 30", behind);
+        var save = PlayerSave.Read(host);
+        Assert.Equal(30, (int)save["Player.Level"]);
+        Assert.True((bool)save["Tutorial.Ice"]);
+        Assert.Contains("leaderboard LEADERBOARD_ID_PLACEHOLDER score 30 reported", even);
+        Assert.DoesNotContain("synced", even);
     }
 
     [Fact]

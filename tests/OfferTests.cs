@@ -12,12 +12,13 @@ public class OfferTests
     {
         var host = PlayerSave.Host(6, "\"Player.PigBought\": true, \"Player.Credits\": 100");
         string output = host.Run("tap PlayButton", "wait 3", "menu GameManager Create UFO", "wait 2",
-            "tap Ufo(Clone)", "tap Ufo(Clone)", "tap Ufo(Clone)", "wait 3", "tap GoldBonusPlayVideoButton", "wait 4", "pause");
+            "tap Ufo(Clone)", "tap Ufo(Clone)", "tap Ufo(Clone)", "wait 3", "tap Ufo(Clone)", "tap GoldBonusPlayVideoButton", "wait 4", "pause");
 
         // Level 6 always brings tier 5: three taps of 1 coin, tripled, then the video bonus (tripled too).
         Assert.Contains("UfoShown:Level5", output);
         Assert.Equal(3, PlayerSave.Count(output, "CreditzEarned:UFO 3"));
-        Assert.Contains("Dialog opened: GoldBonusDialog", output);
+        Assert.Equal(1, PlayerSave.Count(output, "Dialog opened: GoldBonusDialog"));
+        Assert.Contains("Ufo(Clone) is under the open dialog GoldBonusDialog", output);
         int video = int.Parse(Regex.Match(output, @"CreditzEarned:RewardedVideo (\d+)").Groups[1].Value);
         Assert.Equal(0, video % 3);
         Assert.Equal(100 + 9 + video, (int)PlayerSave.Read(host)["Player.Credits"]);

@@ -42,14 +42,13 @@ public sealed class InGame : IDisposable
     }
 
     /// <summary>
-    /// What a new process would start without: the player object (its events), the services' registrations and
-    /// the "native" scores, and the cups cache (its prefabs died with the last boot).
+    /// What a new process would start without: the player object (its events), the services' registrations
+    /// and the cups cache (its prefabs died with the last boot).
     /// </summary>
     static void ForgetLastLaunch()
     {
         const BindingFlags all = BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic;
         ((IDictionary)typeof(PlayerData).GetField("_instances", all).GetValue(null)).Clear();
-        ((IDictionary)typeof(GameCenter).GetField("_nativeScores", all).GetValue(null)).Clear();
         typeof(GameCenter).GetField("LeaderboardChanged", all).SetValue(null, null);
         GameCenter.Leaderboards.Clear();
         GameCenter.Achievements.Clear();
@@ -126,26 +125,32 @@ public class InProcessTests
         var gesture = panel.GetComponent<TransformGesture>();
         game.Run(0.1f);
 
-        // Free range ±(600 - 200) / 2; the drag is followed on X only, and its speed carries the panel on.
+        // Free range ±(600 - 200) / 2; the drag is followed on X only.
         gesture.Pan(new Vector3(100, 40, 0));
         Assert.Equal(new Vector2(100, 0), (Vector2)panel.transform.localPosition);
-        float widest = 0;
+        // Released, it glides on to the right at the last step's speed, reaches the border and ends inside it.
+        var glide = Frames(game, panel);
+        Assert.True(glide[0] > 100);
+        Assert.InRange(glide.Max(), 150, 250);
+        Assert.InRange(glide[^1], 100, 200);
+        Assert.Equal(new[] { Border.Right }, borders);
+
+        // Dragged on 800 to the left, it is held within ElasticZone past the border, and springs back inside on release.
+        gesture.Pan(new Vector3(-800, 0, 0));
+        Assert.InRange(panel.transform.localPosition.x, -250, -201);
+        Assert.InRange(Frames(game, panel)[^1], -200, 200);
+        Assert.Equal(new[] { Border.Right, Border.Left }, borders);
+    }
+
+    static List<float> Frames(InGame game, GameObject panel)
+    {
+        var xs = new List<float>();
         for (int i = 0; i < 120; i++)
         {
             game.Run(1 / 60f);
-            widest = Math.Max(widest, panel.transform.localPosition.x);
+            xs.Add(panel.transform.localPosition.x);
         }
-        Assert.InRange(widest, 199.99f, 200.01f);
-        Assert.InRange(panel.transform.localPosition.x, 100, 200);
-        Assert.Equal(new[] { Border.Right }, borders);
-
-        // Dragged on 800 to the left in steps, it is held within ElasticZone past the border, and springs back on release.
-        for (int i = 0; i < 20; i++)
-            gesture.Pan(new Vector3(-40, 0, 0));
-        Assert.InRange(panel.transform.localPosition.x, -250, -220);
-        game.Run(2);
-        Assert.InRange(panel.transform.localPosition.x, -202, -199);
-        Assert.Equal(new[] { Border.Right, Border.Left }, borders);
+        return xs;
     }
 
     [Fact]

@@ -106,6 +106,9 @@ namespace Hive
 
         internal static bool HasDialogs => _instance != null && _instance.Top != null;
 
+        /// <summary>Stand-in entry for the host: the topmost open dialog, which covers all under it; null when none is open.</summary>
+        public static Dialog TopDialog => _instance != null ? _instance.Top : null;
+
         private Dialog Top
         {
             get

@@ -3,6 +3,7 @@ using System;
 using System.Globalization;
 using System.Linq;
 using System.Reflection;
+using Hive;
 using TouchScript.Gestures;
 using UnityEngine;
 
@@ -87,14 +88,25 @@ internal static class Program
         return Engine.ActiveObjects().FirstOrDefault(go => go.name == name);
     }
 
-    private static void Tap(string name)
+    /// <summary>The active object NAME that a touch reaches: while a dialog is open, only one of the topmost dialog's.</summary>
+    private static GameObject FindTouchable(string name)
     {
         var go = Find(name);
+        var dialog = DialogManager.TopDialog;
+        var touchable = dialog == null ? go
+            : Engine.ActiveObjects().FirstOrDefault(o => o.name == name && o.transform.root == dialog.transform.root);
         if (go == null)
-        {
             Console.WriteLine("No active object named " + name);
+        else if (touchable == null)
+            Console.WriteLine(name + " is under the open dialog " + dialog.name);
+        return touchable;
+    }
+
+    private static void Tap(string name)
+    {
+        var go = FindTouchable(name);
+        if (go == null)
             return;
-        }
         var button = go.GetComponent<Button>();
         var gesture = go.GetComponent<TapGesture>();
         if (button != null)
@@ -120,11 +132,11 @@ internal static class Program
                 Console.WriteLine("swipe needs NAME left|right|up|down");
                 return;
         }
-        var go = Find(name);
-        var gesture = go == null ? null : go.GetComponent<TransformGesture>();
+        var go = FindTouchable(name);
         if (go == null)
-            Console.WriteLine("No active object named " + name);
-        else if (gesture == null)
+            return;
+        var gesture = go.GetComponent<TransformGesture>();
+        if (gesture == null)
             Console.WriteLine(name + " has no TransformGesture");
         else
             gesture.Pan(delta);

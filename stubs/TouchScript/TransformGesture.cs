@@ -24,9 +24,12 @@ namespace TouchScript.Gestures
         /// <summary>The touch point; the stand-in takes the screen as world units, starting at the object's position.</summary>
         public Vector2 ScreenPosition { get; private set; }
 
+        /// <summary>Frames a drag takes; it moves by an equal step in each.</summary>
+        private const int Steps = 5;
+
         /// <summary>
-        /// Stand-in entry: one drag of localDelta, Began then Changed then Ended (raising StateChanged each
-        /// time), cut short if a handler calls Cancel(); ignored while touch is off.
+        /// Stand-in entry: one drag of localDelta, Began, then a Changed for each step, one frame apart, then
+        /// Ended (raising StateChanged each time), cut short if a handler calls Cancel(); ignored while touch is off.
         /// </summary>
         public void Pan(Vector3 localDelta)
         {
@@ -35,11 +38,15 @@ namespace TouchScript.Gestures
             LocalDeltaPosition = Vector3.zero;
             ScreenPosition = transform.position;
             SetState(GestureState.Began);
-            if (State != GestureState.Began)
-                return;
-            LocalDeltaPosition = localDelta;
-            ScreenPosition += (Vector2)localDelta;
-            SetState(GestureState.Changed);
+            for (int i = 0; i < Steps; i++)
+            {
+                if (State != GestureState.Began && State != GestureState.Changed)
+                    return;
+                Engine.Step();
+                LocalDeltaPosition = localDelta * (1f / Steps);
+                ScreenPosition += (Vector2)LocalDeltaPosition;
+                SetState(GestureState.Changed);
+            }
             if (State != GestureState.Changed)
                 return;
             LocalDeltaPosition = Vector3.zero;

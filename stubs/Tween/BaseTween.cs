@@ -100,7 +100,17 @@ namespace Tween
             _tweens.AddRange(tweens);
         }
 
-        public override float Time => _tweens.Sum(tween => tween.Time);
+        /// <summary>Summed in float, step by step, as Apply adds up the step starts, so the last step always runs.</summary>
+        public override float Time
+        {
+            get
+            {
+                float time = 0;
+                foreach (var tween in _tweens)
+                    time += tween.Time;
+                return time;
+            }
+        }
 
         protected override void Begin(TweenTarget target)
         {

@@ -1,6 +1,8 @@
-// Stand-in for the maker's framework (Hive.GameCenter): leaderboards and achievements kept in memory; the "native" side is an in-memory store.
+// Stand-in for the maker's framework (Hive.GameCenter): leaderboards and achievements kept in memory; the "native" side's scores are kept in GameCenter.json under Application.persistentDataPath, apart from the player's save, as the device's account outlives the app's data.
 using System;
 using System.Collections.Generic;
+using System.IO;
+using Hive.Unity;
 using UnityEngine;
 
 namespace Hive.GameCenter
@@ -62,7 +64,9 @@ namespace Hive.GameCenter
     public static class GameCenter
     {
         /// <summary>Scores on the "native" side, by leaderboard id.</summary>
-        private static readonly Dictionary<string, long> _nativeScores = new Dictionary<string, long>();
+        private static readonly SavedData _nativeScores = new SavedData();
+
+        private static string NativeFile => Path.Combine(UnityEngine.Application.persistentDataPath, "GameCenter.json");
 
         public static List<GcLeaderboard> Leaderboards { get; } = new List<GcLeaderboard>();
         public static List<Achievement> Achievements { get; } = new List<Achievement>();
@@ -78,9 +82,11 @@ namespace Hive.GameCenter
         /// <summary>A native score ahead of the local one is taken (LeaderboardChanged, Native); otherwise the local one is reported.</summary>
         public static void Synchronize()
         {
+            _nativeScores.Read(NativeFile);
             foreach (var leaderboard in Leaderboards)
             {
-                if (_nativeScores.TryGetValue(leaderboard.Identifier, out var native) && native > leaderboard.Score)
+                long native = _nativeScores.Get(leaderboard.Identifier, long.MinValue);
+                if (native > leaderboard.Score)
                 {
                     leaderboard.Score = native;
                     Debug.Log("GameCenter: leaderboard " + leaderboard.Identifier + " synced to " + native);
@@ -89,10 +95,11 @@ namespace Hive.GameCenter
                 }
                 else
                 {
-                    _nativeScores[leaderboard.Identifier] = leaderboard.Score;
+                    _nativeScores.Set(leaderboard.Identifier, leaderboard.Score);
                     Debug.Log("GameCenter: leaderboard " + leaderboard.Identifier + " score " + leaderboard.Score + " reported");
                 }
             }
+            _nativeScores.Write(NativeFile);
         }
 
         public static void ShowLeaderboards()
