@@ -202,6 +202,29 @@ public class GameplayTests
         Assert.DoesNotContain("LightningBoltPath", show);
     }
 
+    // Rule: the cells under a big piece are kept for it, so a wide crystal falls once they are emptied and drops off the
+    // floor for its width; zeros and skulls falling off the board count for their achievements.
+    [Fact]
+    public void AWideCrystalFallsWhenItsCellsAreEmptiedAndDroppedObstaclesAreCounted()
+    {
+        var host = PlayerSave.Host(100);
+        WriteRound(host, 0,
+            "# # # # # #C # #", "# # # # # # # #", "# # # # # # # #", "# # # # # # # #", "# # # # # # # #", "# # # # # # # #",
+            "# # # # # # # #",
+            "3 C2 . 4 4 # # #",
+            "5 1 1 2 4 # Z S1");
+        string output = host.Run("tap PlayButton", "wait 3", "swipe Cell[1, 0] right", "wait 2", "show", "swipe Cell[2, 0] right", "wait 4", "show", "pause");
+        string[] shows = Shows(output);
+        Assert.StartsWith("CrystalBig(Clone)", Inside(shows[0], 1, 1));
+        Assert.Equal("", Inside(shows[0], 1, 0));
+        Assert.DoesNotContain("CrystalBig", shows[1]);
+        Assert.Equal("2", Counter(shows[1], "ScoresCounter"));
+        // The saved round ends with the zeros and the skulls dropped, then its SHA-256.
+        byte[] round = File.ReadAllBytes(Path.Combine(host.DataPath, "session.dat"));
+        Assert.Equal(1, BitConverter.ToInt32(round, round.Length - 40));
+        Assert.Equal(1, BitConverter.ToInt32(round, round.Length - 36));
+    }
+
     // Rule: with no move left the board shuffles; a fourth shuffle in a row ends the game.
     [Fact]
     public void WithNoMoveLeftTheBoardShufflesAndTheFourthShuffleInARowEndsTheGame()
@@ -247,8 +270,9 @@ public class GameplayTests
     /// <summary>
     /// Writes a running round as GameSession saves it (Storage: the bytes, their SHA-256, and a .bak copy), with
     /// 20 moves left and no obstacle due. Rows from the top (h = 8, the spawners) down, cells left to right:
-    /// "#" inactive, "." empty, "1".."5" a die (suffix m moss, i ice, d double ice), "Z" zero, "S2" skull, "C" crystal;
-    /// "#C" is a crystal parked in an inactive top cell, so no new crystal spawns.
+    /// "#" inactive, "." empty, "1".."5" a die (suffix m moss, i ice, d double ice), "Z" zero, "S2" skull, "C" crystal,
+    /// "C2" a 2-wide crystal (the cell on its right "."); "#C" is a crystal parked in an inactive top cell,
+    /// so no new crystal spawns.
     /// </summary>
     private static void WriteRound(Host host, int scores, params string[] rows)
     {
@@ -270,10 +294,10 @@ public class GameplayTests
                         w.Write(1);
                         w.Write(t.Length == 1 ? -1 : "mid".IndexOf(t[1]));
                     }
-                    else if (t == "C" || t.StartsWith('S'))
+                    else if (t.StartsWith('C') || t.StartsWith('S'))
                     {
-                        w.Write((byte)(t == "C" ? 3 : 6));
-                        w.Write(t == "C" ? 0 : t[1] - '0');
+                        w.Write((byte)(t == "C" ? 3 : t == "C2" ? 4 : 6));
+                        w.Write(t[0] == 'C' ? 0 : t[1] - '0');
                         w.Write(0);
                     }
                 }

@@ -56,11 +56,14 @@ public class MenuTests
     public void BuyingThePigGivesGlassesAndSevenEnergy()
     {
         var host = PlayerSave.Host(3, "\"Player.Credits\": 2600");
-        string output = host.Run("tap Pig", "wait 1", "tap BuyPigButton", "wait 4", "show", "tap Pig", "wait 1", "pause");
+        string output = host.Run("wait 8", "tap Pig", "wait 1", "tap BuyPigButton", "wait 4", "show", "wait 12", "tap Pig", "wait 1", "pause");
 
         Assert.Equal(1, PlayerSave.Count(output, "Dialog opened: PigDialog"));
         Assert.Contains("Dialog closed: PigDialog (POSITIVE)", output);
         Assert.Contains("  Pig\n    Glasses\n", output.Replace("\r", ""));
+        // The pig pops up with a snort as it walks about, and keeps quiet once bought.
+        Assert.Contains("Sfx: pig_snort", Shown.After(output, "wait 8")[0]);
+        Assert.DoesNotContain("pig_snort", Shown.After(output, "wait 12")[0]);
         var save = PlayerSave.Read(host);
         Assert.Equal(10, (int)save["Player.Credits"]);
         Assert.True((bool)save["Player.PigBought"]);

@@ -8,7 +8,7 @@ public class PauseTests
         // Three energy, the next one 20 minutes on its way: the exit must not restart its clock.
         long lastUse = DateTime.UtcNow.AddMinutes(-20).Ticks;
         var host = PlayerSave.Host(8, $"\"Player.Energy\": 3, \"Player.EnergyLastUse\": {lastUse}");
-        string output = host.Run("tap PlayButton", "wait 3", "tap MenuButton", "wait 1", "show",
+        string output = host.Run("tap PlayButton", "wait 3", "pause", "resume", "tap MenuButton", "wait 1", "show",
             "tap ResumeButton", "tap MenuButton", "tap HintsButton", "wait 1", "show", "wait 3", "show",
             "tap HowToPlayCloseButton", "tap OptionsExitButton", "wait 1", "show", "tap ReplayButton", "wait 4", "pause");
 
@@ -28,7 +28,8 @@ public class PauseTests
         Assert.Equal("2/5", Shown.Label(shows[3], "EnergyLabel"));
         Assert.StartsWith("09:", Shown.Label(shows[3], "EnergyTimer"));
         Assert.Contains("ResultDialog", shows[3]);
-        Assert.Contains("Scene loaded: Gameplay", Shown.After(output, "wait 4")[0]);
+        // The round saved at the trip to the background is gone with the exit: the replay starts the level afresh.
+        Assert.Contains("GameAnalytics: progression Start Level 0008", Shown.After(output, "wait 4")[0]);
         var saved = PlayerSave.Read(host);
         Assert.Equal(2, (int)saved["Player.Energy"]);
         Assert.Equal(lastUse, (long)saved["Player.EnergyLastUse"]);

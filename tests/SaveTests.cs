@@ -100,6 +100,8 @@ public class SaveTests
         Assert.Contains("MovesCounter\n    Label \"1\"", second.Replace("\r", ""));
         Assert.Contains("Dice(Clone) [Dice", Board(second, 1));
         Assert.Equal(Board(first, 1), Board(second, 1));
+        // A resumed crystal shows its sprite before it ever moves.
+        Assert.DoesNotMatch(@"Crystal\(Clone\)\r?\n", second);
     }
 }
 

@@ -51,6 +51,15 @@ public class BigObject : FieldObject
     }
 
     /// <summary>
+    /// The cells under it are kept for it, as those under iced dice are, so nothing slides into
+    /// them from the side and it can fall once they are all empty.
+    /// </summary>
+    public override bool PreventFalling
+    {
+        get { return true; }
+    }
+
+    /// <summary>
     /// The spawn puff (BigObjectPuff), or the crystal's shatter when it is collected (CrystalPuff).
     /// </summary>
     public void Puff(bool crystal)

@@ -92,7 +92,7 @@ public static class Booster
     }
 
     /// <summary>
-    /// INTEGRATOR: levels up the chosen dice and up to 4 others of the same value, picked at random
+    /// Levels up the chosen dice and up to 4 others of the same value, picked at random
     /// below the spawners' row.
     /// </summary>
     public static void LevelUpFiveDice(Board board, Dice dice)

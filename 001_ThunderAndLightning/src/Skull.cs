@@ -150,6 +150,8 @@ public class Skull : FieldObject
     {
         // Destruction is allowed before the base fall runs.
         CanBeDestroyed = true;
+        if (GameManager.Instance != null && GameManager.Instance.Board == Cell.Board)
+            GameSession.Instance.SkullsDropped++;
         base.FallAndDestroy();
     }
 

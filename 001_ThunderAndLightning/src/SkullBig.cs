@@ -155,6 +155,8 @@ public class SkullBig : BigObject
     protected override void FallAndDestroy()
     {
         CanBeDestroyed = true;
+        if (GameManager.Instance != null && GameManager.Instance.Board == Cell.Board)
+            GameSession.Instance.SkullsDropped++;
         base.FallAndDestroy();
     }
 

@@ -12,6 +12,8 @@ public class Zero : ProtectableObject
         // Allow destruction so the base fall-and-destroy path can remove this zero even while it
         // is normally protected from direct clearing.
         CanBeDestroyed = true;
+        if (GameManager.Instance != null && GameManager.Instance.Board == Cell.Board)
+            GameSession.Instance.ZerosDropped++;
         base.FallAndDestroy();
     }
 

@@ -7,6 +7,8 @@ public class ZeroBig : BigObject
     {
         // Allow destruction so the base fall-and-destroy path can remove this object.
         CanBeDestroyed = true;
+        if (GameManager.Instance != null && GameManager.Instance.Board == Cell.Board)
+            GameSession.Instance.ZerosDropped++;
         base.FallAndDestroy();
     }
 

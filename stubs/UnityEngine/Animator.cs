@@ -19,6 +19,12 @@ namespace UnityEngine
     {
         public AnimatorEvent[] Events = new AnimatorEvent[0];
 
+        /// <summary>The state the base layer plays by itself from the first frame, as Unity's default state (none: only what code plays).</summary>
+        public string DefaultState;
+
+        /// <summary>The default state's length in seconds; it starts over at its end.</summary>
+        public float DefaultLength;
+
         private readonly Dictionary<string, bool> _bools = new Dictionary<string, bool>();
         private readonly Dictionary<string, float> _floats = new Dictionary<string, float>();
         private readonly Dictionary<int, string> _states = new Dictionary<int, string>();
@@ -40,6 +46,7 @@ namespace UnityEngine
         {
             float dt = UnityEngine.Time.deltaTime;
             if (dt <= 0f) return;
+            if (!string.IsNullOrEmpty(DefaultState) && !_states.ContainsKey(0)) Play(DefaultState);
             foreach (int layer in new List<int>(_states.Keys))
             {
                 string state = _states[layer];
@@ -50,6 +57,7 @@ namespace UnityEngine
                     if (e.State == state && (e.Time > prev || prev == 0f) && e.Time <= now)
                         ScriptMessage.Send(gameObject, e.Function);
                 }
+                if (state == DefaultState && now >= DefaultLength) _times[layer] = 0f;
             }
         }
     }
