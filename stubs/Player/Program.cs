@@ -91,11 +91,10 @@ internal static class Program
     /// <summary>The active object NAME that a touch reaches: while a dialog is open, only one of the topmost dialog's.</summary>
     private static GameObject FindTouchable(string name)
     {
-        var go = Find(name);
+        var named = Engine.ActiveObjects().Where(go => go.name == name).ToList();
         var dialog = DialogManager.TopDialog;
-        var touchable = dialog == null ? go
-            : Engine.ActiveObjects().FirstOrDefault(o => o.name == name && o.transform.root == dialog.transform.root);
-        if (go == null)
+        var touchable = named.FirstOrDefault(go => dialog == null || go.transform.root == dialog.transform.root);
+        if (named.Count == 0)
             Console.WriteLine("No active object named " + name);
         else if (touchable == null)
             Console.WriteLine(name + " is under the open dialog " + dialog.name);
