@@ -137,11 +137,27 @@ public class InProcessTests
         Assert.InRange(glide[^1], 100, 200);
         Assert.Equal(new[] { Border.Right }, borders);
 
-        // Dragged on 800 to the left, it is held within ElasticZone past the border, and springs back inside on release.
+        // Dragged on 800 to the left, it is held within ElasticZone past the border; on release its fast fling goes
+        // no further, so it springs back by that zone to the border (short of it by the bounce's last step).
         gesture.Pan(new Vector3(-800, 0, 0));
         Assert.InRange(panel.transform.localPosition.x, -250, -201);
-        Assert.InRange(Frames(game, panel)[^1], -200, 200);
+        Assert.InRange(Frames(game, panel)[^1], -202, -198);
         Assert.Equal(new[] { Border.Right, Border.Left }, borders);
+
+        gesture.Pan(new Vector3(20, 0, 0));
+        float released = panel.transform.localPosition.x;
+        float glided = Frames(game, panel)[^1] - released;
+        // A touch during the glide stops it; the next release glides afresh, as far as the first.
+        gesture.Pan(new Vector3(20, 0, 0));
+        game.Run(0.3f);
+        gesture.Pan(new Vector3(20, 0, 0));
+        released = panel.transform.localPosition.x;
+        Assert.InRange(Frames(game, panel)[^1] - released, glided - 1, glided + 1);
+        // A flick of a single step glides at that step's speed.
+        gesture.Pan(new Vector3(20, 0, 0), 1);
+        released = panel.transform.localPosition.x;
+        var flick = Frames(game, panel);
+        Assert.InRange(flick[0] - released, 19, 21);
     }
 
     static List<float> Frames(InGame game, GameObject panel)

@@ -258,10 +258,13 @@ public class Scroll : MonoBehaviour
                     _startedPoint.x = 0f;
                 else if ((ActiveAxis & Axis.Y) != Axis.Y)
                     _startedPoint.y = 0f;
+                // The first movement's speed is measured from the touch start.
+                _currentPoint = _startedPoint;
 
                 // A new touch stops any glide or bounce, so the drag continues from where the
                 // panel is now.
                 _underInertia = false;
+                _inertiaTime = 0f;
                 _bounceTime = Vector2.zero;
                 break;
             case Gesture.GestureState.Changed:
@@ -418,6 +421,10 @@ public class Scroll : MonoBehaviour
         {
             // Any offset beyond segment + ElasticZone is held at that value.
             offset = segment + ElasticZone;
+        }
+        else if (segment - offset > ElasticZone)
+        {
+            offset = segment - ElasticZone;
         }
 
         if (vertical)

@@ -28,22 +28,22 @@ namespace TouchScript.Gestures
         private const int Steps = 5;
 
         /// <summary>
-        /// Stand-in entry: one drag of localDelta, Began, then a Changed for each step, one frame apart, then
+        /// Stand-in entry: one drag of localDelta, Began, then a Changed for each of its steps, one frame apart, then
         /// Ended (raising StateChanged each time), cut short if a handler calls Cancel(); ignored while touch is off.
         /// </summary>
-        public void Pan(Vector3 localDelta)
+        public void Pan(Vector3 localDelta, int steps = Steps)
         {
             if (!Game.Instance.ActiveTouch)
                 return;
             LocalDeltaPosition = Vector3.zero;
             ScreenPosition = transform.position;
             SetState(GestureState.Began);
-            for (int i = 0; i < Steps; i++)
+            for (int i = 0; i < steps; i++)
             {
                 if (State != GestureState.Began && State != GestureState.Changed)
                     return;
                 Engine.Step();
-                LocalDeltaPosition = localDelta * (1f / Steps);
+                LocalDeltaPosition = localDelta * (1f / steps);
                 ScreenPosition += (Vector2)LocalDeltaPosition;
                 SetState(GestureState.Changed);
             }
