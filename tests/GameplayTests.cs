@@ -81,6 +81,12 @@ public class GameplayTests
         Assert.Contains("Dialog opened: MessageDialog", output);
         Assert.Contains("Text \"LEVEL COMPLETED!\"", shows[1]);
         Assert.DoesNotContain("CupDialog", output);
+
+        // A round without a crystal gets one at the start; its spawn spin ends on the upright frame.
+        host = PlayerSave.Host(3);
+        WriteRound(host, 0, "# # # # # # # #", "# # # # # # # #", "# # # # # # # #", "# # # # # # # #", "# # # # # # # #",
+            "# # # # # # # #", "# # # # # # # #", "# # # # # # # #", "1 1 3 # # # # #");
+        Assert.Contains("Crystal(Clone) [Crystal1-0]", Shows(host.Run("tap PlayButton", "wait 3", "show"))[0]);
     }
 
     // Job 6: a zero drops off the floor; the skull counts 2, 1, then freezes its neighbours; moss spreads
@@ -200,6 +206,13 @@ public class GameplayTests
             Assert.DoesNotContain("Dice", Inside(show, x, y));
         Assert.Equal("Dice(Clone) [Dice3]", Inside(show, 7, 0));
         Assert.DoesNotContain("LightningBoltPath", show);
+
+        // A column's strike reaches its top row: a five resting there on an iced die strikes its row in turn.
+        host = PlayerSave.Host(8);
+        WriteRound(host, 0, "5 # # # # #C # #", "# # # # # # # #", "# # # # # # # #", "# # # # # # # #", "# # # # # # # #",
+            "# # # # # # # #", "1i # # # # # # #", "5 # # # # # # #", "5 # # # # # # #");
+        output = host.Run("tap PlayButton", "wait 3", "swipe Cell[0, 1] down", "wait 3");
+        Assert.Equal(2, Regex.Matches(output, "Sfx: dice_combo").Count);
     }
 
     // Rule: the cells under a big piece are kept for it, so a wide crystal falls once they are emptied and drops off the
@@ -238,6 +251,21 @@ public class GameplayTests
         Assert.Equal(3, Regex.Matches(output, "Sfx: booster_shuffle").Count);
         Assert.Contains("Dialog opened: GameOverDialog", output);
         Assert.Contains("GameAnalytics: progression Fail Level 0003", output);
+
+        // One die left to shuffle ends the shuffle all the same; a double-iced die stays put beside an equal one.
+        host = PlayerSave.Host(3);
+        WriteRound(host, 0,
+            "# # # # # # # #C", "# # # # # # # #", "# # # # # # # #", "# # # # # # # #", "# # # # # # # #",
+            "# # # # # # # #", "# # # # # # # #", "# # # # # # # #",
+            "1 1 3 2d 2 # # #");
+        output = host.Run("tap PlayButton", "wait 3", "swipe Cell[0, 0] right", "wait 8", "show");
+        Assert.StartsWith("Dice(Clone) [Dice2Iced]", Inside(Shows(output)[0], 3, 0));
+        host = PlayerSave.Host(3);
+        WriteRound(host, 0,
+            "# # # # # # # #C", "# # # # # # # #", "# # # # # # # #", "# # # # # # # #", "# # # # # # # #",
+            "# # # # # # # #", "# # # # # # # #", "# # # # # # # #",
+            "1 1 # # # # # #");
+        Assert.Contains("Dialog opened: GameOverDialog", host.Run("tap PlayButton", "wait 3", "swipe Cell[0, 0] right", "wait 8"));
     }
 
     // Rule: player levels -7..-1 are the tutorial files level01..07 (each 15 moves for one crystal), lower

@@ -7,7 +7,7 @@ public class PauseTests
     {
         // Three energy, the next one 20 minutes on its way: the exit must not restart its clock.
         long lastUse = DateTime.UtcNow.AddMinutes(-20).Ticks;
-        var host = PlayerSave.Host(8, $"\"Player.Energy\": 3, \"Player.EnergyLastUse\": {lastUse}");
+        var host = PlayerSave.Host(8, $"\"Player.Energy\": 3, \"Player.EnergyLastUse\": {lastUse}, \"Player.WinStreak\": 3");
         string output = host.Run("tap PlayButton", "wait 3", "pause", "resume", "tap MenuButton", "wait 1", "show",
             "tap ResumeButton", "tap MenuButton", "tap HintsButton", "wait 1", "show", "wait 3", "show",
             "tap HowToPlayCloseButton", "tap OptionsExitButton", "wait 1", "show", "tap ReplayButton", "wait 4", "pause");
@@ -33,6 +33,7 @@ public class PauseTests
         var saved = PlayerSave.Read(host);
         Assert.Equal(2, (int)saved["Player.Energy"]);
         Assert.Equal(lastUse, (long)saved["Player.EnergyLastUse"]);
+        Assert.Equal(0, (int)saved["Player.WinStreak"]);
         Assert.DoesNotContain("Exception", output);
     }
 

@@ -13,5 +13,12 @@ public class StartTests
         Assert.Contains("PlayButton", output);
         Assert.Contains("Version \"v 1.0\"", output);
         Assert.DoesNotContain("Exception", output);
+
+        // A version-2 save past level 90 moves the rest onto the additional levels it already has: 95 + 15 stays 110.
+        var host = new Host();
+        host.Save("PlayerData.json", "{\"Player.Level\": 95, \"Player.LevelsVersion\": 2, \"Player.IvyConstrLevels\": 15}");
+        host.Run("pause");
+        var saved = PlayerSave.Read(host);
+        Assert.Equal((90, 20), ((int)saved["Player.Level"], (int)saved["Player.IvyConstrLevels"]));
     }
 }

@@ -329,12 +329,12 @@ public class AppDelegate : AppDelegateBase
 
     protected override void OnPause()
     {
-        Player.Instance.Save();
-
         if (Player.Instance.FirstSession)
         {
             Player.Instance.LastSessionTime = Player.Instance.SafeUtcNow;
         }
+
+        Player.Instance.Save();
 
         var session = GameSession.Instance;
         // A session is saved only after the player has passed level 0.

@@ -243,7 +243,7 @@ public abstract class BaseBoard : MonoBehaviour
 
         // Position along the ray's axis.
         int index = (row ? source.W : source.H) + (skipSource ? 1 : 0);
-        int limit = row ? Width : Height - 1;
+        int limit = row ? Width : Height;
 
         while (index < limit && index >= 0)
         {

@@ -362,6 +362,7 @@ public class Board : BaseBoard, IBinarySerializable
         // Pairs the first remaining die with a random partner. Only swaps made when fewer than 4
         // dice remain get the callback that ends the shuffle; with an odd count one die stays in
         // place.
+        var paired = toShuffle.Count > 1;
         while (toShuffle.Count > 1)
         {
             var isLast = toShuffle.Count < 4;
@@ -389,6 +390,17 @@ public class Board : BaseBoard, IBinarySerializable
             }
         }
 
+        // With fewer than two dice left to pair, no swap carries that callback, so the shuffle ends here.
+        if (!paired)
+        {
+            _shuffling = false;
+
+            if (!safe)
+                _shuffleInRow++;
+
+            TurnEnded = true;
+        }
+
         SoundManager.Instance.PlaySfx(Audio.BoardShuffle, false);
         return true;
     }
@@ -397,7 +409,9 @@ public class Board : BaseBoard, IBinarySerializable
     {
         if (pair.Content == null || 
             pair.Content.Type != FieldObject.Types.Dice || 
-            pair.Content.Level != cell.Content.Level)
+            pair.Content.Level != cell.Content.Level ||
+            (cell.Content as Dice).Protection != null ||
+            (pair.Content as Dice).Protection != null)
             return false;
 
         var one = cell.Content as Dice;

@@ -206,11 +206,11 @@ public class Cell : MonoBehaviour
 					break;
 
 				case BoosterType.PlusLevel:
-					// A dice at level 5 or above is left as is, and the booster stays selected and
-					// unspent.
+					// A dice at level 5 or above is left as is, and the booster stays selected,
+					// unspent and unrecorded.
 					if (Content.Level >= 5)
 					{
-						break;
+						return;
 					}
 
 					Booster.LevelUpFiveDice (
@@ -224,7 +224,7 @@ public class Cell : MonoBehaviour
 				case BoosterType.UpDiceToMaxLevel:
 					if (Content.Level >= 5)
 					{
-						break;
+						return;
 					}
 
 					var dice = Content as Dice;

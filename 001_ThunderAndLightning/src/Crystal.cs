@@ -52,14 +52,10 @@ public class Crystal : BigObject
 
             _curFallingTime -= Time.deltaTime;
         }
-        else
-        {
-            _frame = 0;
-        }
 
-        // Maps the remaining time to frames 0..2. At half of FALLING_TIME, (int)1.5 gives frame 1.
-        // The full FALLING_TIME gives 3, which wraps to 0.
-        int frame = (int)(_curFallingTime / FALLING_TIME * 3);
+        // Maps the remaining time to frames 0..2 while spinning; at rest the frame is 0. At half of
+        // FALLING_TIME, (int)1.5 gives frame 1. The full FALLING_TIME gives 3, which wraps to 0.
+        int frame = _spinning ? (int)(_curFallingTime / FALLING_TIME * 3) : 0;
         if (frame < 0 || frame > 2)
             frame = 0;
 

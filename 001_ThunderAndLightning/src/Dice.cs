@@ -125,7 +125,7 @@ public class Dice : ProtectableObject
                 State = State.Busy;
                 target.State = State.Busy;
                 GameManager.Instance.Board.ActiveMove = true;
-                LevelUpCollision(target, Cell, GameManager.Instance.Board);
+                LevelUpCollision(target, Cell, GameManager.Instance.Board, portal);
             }
         }
     }

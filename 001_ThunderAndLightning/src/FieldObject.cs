@@ -32,7 +32,7 @@ public class FieldObject : MonoBehaviour
     }
 
     public Types Type;
-    public bool IsBig { get { return (Type == Types.Crystal || Type == Types.CrystalBig || Type == Types.CrystalHuge || Type == Types.SkullBig || Type == Types.ZeroBig); } }
+    public bool IsBig { get { return (Type == Types.Crystal || Type == Types.CrystalBig || Type == Types.CrystalHuge || Type == Types.SkullBig || Type == Types.ZeroBig || Type == Types.RandomObstacleBig); } }
 
     [SerializeField]
     private int _level;
@@ -667,12 +667,14 @@ public class FieldObject : MonoBehaviour
     /// </summary>
     private static FieldObject Create(Types type, int level = 0)
     {
-        var result = Instantiate(GetPrefab(type));
+        var result = GetPrefab(type);
         if (result == null)
         {
             Debug.LogErrorFormat("Trying to deserialize {0}, but have no instructions how to do it!", type);
             return null;
         }
+
+        result = Instantiate(result);
 
         result.Level = level;
         return result;

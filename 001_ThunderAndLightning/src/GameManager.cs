@@ -1357,6 +1357,7 @@ public class GameManager : SceneScreen
                 {
                     Player.Instance.Energy--;
                     UiBar.Instance.ShowEnergy();
+                    Player.Instance.WinStreak = 0;
                     DeleteSession();
                     ShowResult();
                 }

@@ -20,6 +20,7 @@ public class ParticleScaler : MonoBehaviour {
 	}
 
 	void Update () {
+		if (System == null) return;
 		// Start size is the length of the world-scale vector, e.g. scale (1,1,1) gives about 1.73.
 		_mainModule.startSize = transform.lossyScale.magnitude;
 	}

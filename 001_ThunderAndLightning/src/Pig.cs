@@ -14,6 +14,8 @@ public class Pig : MonoBehaviour
 
     void Start()
     {
+        // Start runs again once the pig is bought, so the handler is taken off before it is added.
+        PigTap.Tapped -= OnPigTapped;
         PigTap.Tapped += OnPigTapped;
         _glassesMode = Player.Instance.PigBought;
         if (_glassesMode)

@@ -156,7 +156,7 @@ public sealed class Player : PlayerData
 			{
 				if (_level.GetValue() > 90)
 				{
-					AdditionalLevels = _level.GetValue() - 90;
+					AdditionalLevels += _level.GetValue() - 90;
 					_level.SetValue(90);
 				}
 				_levelsVersion.SetValue(3);

@@ -35,7 +35,7 @@ public class ProtectableObject : FieldObject
                     sprite.transform.position = transform.position + new Vector3(0f, 10f, -10f);
                     sprite.transform.localScale = Vector3.one;
 
-                    if (_protection.Type == Protection.Types.Moss)
+                    if (_protection.Type == Protection.Types.Moss || _protection.Type == Protection.Types.DoubleMoss)
                     {
                         var emission = sprite.main;
                         var color = emission.startColor;
