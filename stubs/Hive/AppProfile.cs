@@ -6,7 +6,7 @@ using UnityEngine;
 
 public class AppProfile
 {
-    private const string FilePath = "001_ThunderAndLightning/Resources/AppProfile.json";
+    private const string FilePath = "Resources/AppProfile.json";
     private static AppProfile _instance;
 
     [Serializable]

@@ -21,7 +21,7 @@ namespace UnityEngine
         private static readonly string[] MethodNames = { "Awake", "OnEnable", "Start", "Update", "LateUpdate", "OnDisable", "OnDestroy", "OnApplicationPause" };
         private static readonly Dictionary<Type, MethodInfo[]> Methods = new Dictionary<Type, MethodInfo[]>();
 
-        /// <summary>Folder holding 001_ThunderAndLightning/Resources and /Scenes.</summary>
+        /// <summary>Folder holding Resources/ and Scenes/.</summary>
         public static string DataRoot { get; set; } = AppContext.BaseDirectory;
 
         /// <summary>Set by Application.Quit.</summary>

@@ -16,7 +16,7 @@ namespace UnityEngine
         /// </summary>
         public static T Load<T>(string path) where T : Object
         {
-            string file = Path.Combine(Engine.DataRoot, "001_ThunderAndLightning", "Resources", path);
+            string file = Path.Combine(Engine.DataRoot, "Resources", path);
             if (File.Exists(file + ".json"))
             {
                 var root = (GameObject)Cached(path, () => Description.Load(file + ".json", Path.GetFileName(path))[0]);

@@ -63,7 +63,7 @@ namespace UnityEngine.SceneManagement
         /// </summary>
         public static void LoadScene(string sceneName, LoadSceneMode mode = LoadSceneMode.Single)
         {
-            string file = Path.Combine(Engine.DataRoot, "001_ThunderAndLightning", "Scenes", sceneName + ".json");
+            string file = Path.Combine(Engine.DataRoot, "Scenes", sceneName + ".json");
             if (!File.Exists(file))
             {
                 Debug.LogError("Scene '" + sceneName + "' couldn't be loaded: no " + file);
