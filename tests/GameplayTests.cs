@@ -5,12 +5,11 @@ using UnityEngine;
 namespace Tests;
 
 /// <summary>
-/// Jobs 2-7 (play, moves, lightning, crystals, obstacles, win) through the host, and the rules they rest on.
-/// Tutorial boards are fixed where LEVELS.md says; other boards are written as a saved round (session.dat).
+/// Play, moves, lightning, crystals, obstacles and the win through the host, and the rules they rest on.
+/// Tutorial boards are fixed by their level files; other boards are written as a saved round (session.dat).
 /// </summary>
 public class GameplayTests
 {
-    // Job 2
     [Fact]
     public void PlayLoadsTheTutorialLevelWithLabelsTextAndHandTheBoostersFromLevelFourOrTheEnergyDialog()
     {
@@ -39,7 +38,7 @@ public class GameplayTests
         Assert.DoesNotContain("Scene loaded: Gameplay", tired);
     }
 
-    // Job 3 (the shuffle is a rule test below)
+    // The shuffle is a rule test below.
     [Fact]
     public void SwipeMergesEqualDiceThenTheColumnFallsAndRefillsAndAfterTenIdleSecondsAMoveGlows()
     {
@@ -54,7 +53,7 @@ public class GameplayTests
         Assert.Equal(2, Regex.Matches(shows[1], @"Dice\(Clone\)\(Clone\) \[Dice").Count);
     }
 
-    // Job 4 (the chain is a rule test below)
+    // The chain is a rule test below.
     [Fact]
     public void TwoFivesMergedStrikeTheirColumnDropTheCrystalAndTheTutorialGoesOn()
     {
@@ -66,7 +65,6 @@ public class GameplayTests
         Assert.DoesNotContain("Dialog opened", output);
     }
 
-    // Job 5
     [Fact]
     public void ACrystalFallingOffTheFloorRaisesTheScoreAndReachingTheTargetWins()
     {
@@ -89,7 +87,7 @@ public class GameplayTests
         Assert.Contains("Crystal(Clone) [Crystal1-0]", Shows(host.Run("tap PlayButton", "wait 3", "show"))[0]);
     }
 
-    // Job 6: a zero drops off the floor; the skull counts 2, 1, then freezes its neighbours; moss spreads
+    // A zero drops off the floor; the skull counts 2, 1, then freezes its neighbours; moss spreads
     // to its one free neighbour, but not on the turn a moss is broken; matching a frozen die breaks the ice.
     [Fact]
     public void ObstaclesZeroDropsSkullCountsDownAndFreezesMossSpreadsAndMatchingBreaksTheIce()
@@ -131,7 +129,6 @@ public class GameplayTests
         Assert.Equal("", Inside(shows[3], 3, 1));
     }
 
-    // Job 7
     [Fact]
     public void WinningATutorialGoesStraightOnAndAMilestoneShowsTheCupThenLevelCompleted()
     {
