@@ -61,7 +61,7 @@ public class BackgroundController : MonoBehaviour
         }
     }
 
-    public void SetColorsTo(int idx, SwitchType animate)
+    public void SetColorsTo(int idx, SwitchType switchType)
     {
         // The index also names the sprite "Back" + index, so a sprite must exist for every
         // reachable scheme.
@@ -70,9 +70,9 @@ public class BackgroundController : MonoBehaviour
         // The previous view type picks the out-animation: cave-out after InGame, plain out
         // otherwise.
         var prevType = _activeViewType;
-        _activeViewType = animate;
+        _activeViewType = switchType;
 
-        if (animate == SwitchType.Immediate)
+        if (switchType == SwitchType.Immediate)
         {
             // The opacity of Background1 decides which sprite shows. The new image goes to the
             // hidden one and the flag flips.
@@ -141,7 +141,7 @@ public class BackgroundController : MonoBehaviour
     {
         // The context-menu setters only recolour rocks. They skip the sprite swap and the
         // animation.
-        _activeColorsScheme = 0;
+        _activeColorsScheme = Colors.Mint;
         ApplyMountainsColors();
     }
 

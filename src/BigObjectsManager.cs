@@ -122,7 +122,7 @@ public class BigObjectsManager : MonoBehaviour
     /// another big object. Returns false with no side effects if none qualifies. On success it
     /// increments the caller's counter.
     /// </summary>
-    private bool TryToSpawn( BigObject obj, ref int counter )
+    private bool TryToSpawn( BigObject prefab, ref int counter )
     {
         List< Cell > free = new List< Cell >();
 
@@ -130,9 +130,9 @@ public class BigObjectsManager : MonoBehaviour
         {
             // The bounds checks run before IsBigObjectHere, which reads board cells and relies on
             // the object fitting.
-            if( _cells[ i ].W + obj.Width <= GameManager.Instance.Board.Width &&
-                _cells[ i ].H + obj.Height <= GameManager.Instance.Board.Height &&
-                !IsBigObjectHere( obj, i ) )
+            if( _cells[ i ].W + prefab.Width <= GameManager.Instance.Board.Width &&
+                _cells[ i ].H + prefab.Height <= GameManager.Instance.Board.Height &&
+                !IsBigObjectHere( prefab, i ) )
             {
                 free.Add( _cells[ i ] );
             }
@@ -143,7 +143,7 @@ public class BigObjectsManager : MonoBehaviour
             return false;
         }
 
-        BigObject spawned = UnityEngine.Object.Instantiate( obj ).GetComponent< BigObject >();
+        BigObject spawned = UnityEngine.Object.Instantiate( prefab ).GetComponent< BigObject >();
 
         spawned.State = State.ForCheck;
         spawned.Cell = free[ Help.Random.Next( 0, free.Count ) ];

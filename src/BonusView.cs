@@ -52,9 +52,9 @@ public class BonusView : MonoBehaviour
                  () => UiBar.Instance.CollectCreditEffect(),
                  Materials.Coin,
                  spriteSize: 64f,
-                 spawnOffset: new Vector2(250f, 20f),
+                 markerSize: new Vector2(250f, 20f),
                  onComplete: () => Player.Instance.Credits += _reward.Credits,
-                 duration: 40f);
+                 pullStrength: 40f);
 
             GameAnalytics.NewDesignEvent("CreditzEarned:DailyBonus", _reward.Credits);
         }
@@ -77,9 +77,9 @@ public class BonusView : MonoBehaviour
                          null,
                          Materials.Booster(type),
                          spriteSize: 80f,
-                         spawnOffset: new Vector2(250f, 20f),
+                         markerSize: new Vector2(250f, 20f),
                          onComplete: () => Booster.Add(_reward.Boosters[index], type),
-                         duration: 60f);
+                         pullStrength: 60f);
 
                     GameAnalytics.NewDesignEvent(string.Format("Booster:{0}:Get:FromDaily", type), _reward.Boosters[index]);
                 }

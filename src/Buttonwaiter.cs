@@ -19,12 +19,12 @@ public class ButtonWaiter : MonoBehaviour
     public float Rotation;
     float[] _timers;
     float _halfWidth;
-    int _idx;
+    int _releasedCount;
     float _delay;
 
 	void Start()
 	{
-	    _idx = 0;
+	    _releasedCount = 0;
         _delay = 0;
         _halfWidth = Width * 0.5f;
         _timers = new float[Dots.Count];
@@ -55,17 +55,17 @@ public class ButtonWaiter : MonoBehaviour
 
 	void Update()
 	{
-	    if (_idx < Dots.Count)
+	    if (_releasedCount < Dots.Count)
 	    {
 	        // _delay starts at 0, so the first dot is released on the first frame.
 	        _delay -= Time.deltaTime;
 	        if (_delay <= 0)
 	        {
 	            _delay += Delay;
-	            _idx += 1;
+	            _releasedCount += 1;
 	        }
 	    }
-        for (int i = 0; i < _idx; i++)
+        for (int i = 0; i < _releasedCount; i++)
 	    {
 	        _timers[i] += Time.deltaTime;
 	        // Curve output 0..1 maps onto -Width/2..Width/2; with Width 10, 0.5 puts the dot at 0.

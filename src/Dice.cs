@@ -187,12 +187,12 @@ public class Dice : ProtectableObject
     {
         var offset = new Vector3(0f, 0f, 0.01f);
         Vector3 cache;
-        var t = false;
+        var targetCached = false;
         if (target.transform.position.y < transform.position.y)
         {
             cache = target.transform.position;
             target.transform.position = new Vector3(cache.x, cache.y, transform.position.z);
-            t = true;
+            targetCached = true;
         }
         else
         {
@@ -222,7 +222,7 @@ public class Dice : ProtectableObject
                                    new PositionTo(transform.position + offset, ACTION_TIME, Space.World, Axes.All),
                                    new InvokeAction(() =>
                                    {
-                                       if (t)
+                                       if (targetCached)
                                            target.transform.position = cache;
                                        else
                                            transform.position = cache;
@@ -254,15 +254,15 @@ public class Dice : ProtectableObject
     /// <summary>
     /// Same rule as TryCollapse: an equal-level die that doesn't carry double ice or moss.
     /// </summary>
-    void CheckMove(FieldObject obj, out Dice[] pair)
+    void CheckMove(FieldObject neighbour, out Dice[] pair)
     {
         pair = null;
-        if (obj.Type == Types.Dice && obj.Level == Level)
+        if (neighbour.Type == Types.Dice && neighbour.Level == Level)
         {
-            var d = obj as Dice;
-            if (d.Protection == null || (d.Protection.Type != Protection.Types.DoubleIce && d.Protection.Type != Protection.Types.DoubleMoss))
+            var dice = neighbour as Dice;
+            if (dice.Protection == null || (dice.Protection.Type != Protection.Types.DoubleIce && dice.Protection.Type != Protection.Types.DoubleMoss))
             {
-                pair = new Dice[2] { this, d };
+                pair = new Dice[2] { this, dice };
             }
         }
     }

@@ -18,7 +18,7 @@ public class GoodiesPuff : MonoBehaviour
     /// Spawns a burst from the GoodiesPuff prefab in Resources; everything is configured before the
     /// first Update emits.
     /// </summary>
-    public static void Invoke(Vector3 from, Transform to, int quantity, System.Action onCollision, Material goody, float spriteSize, Vector2 spawnOffset, Action onComplete, float duration = 20f, float systemScale = 1f)
+    public static void Invoke(Vector3 from, Transform to, int quantity, System.Action onCollision, Material goody, float spriteSize, Vector2 markerSize, Action onComplete, float pullStrength = 20f, float systemScale = 1f)
     {
         GoodiesPuff inst = Instantiate(Resources.Load<GoodiesPuff>("GoodiesPuff"));
         inst.transform.position = Help.Translate(from, 0f, 0f, -10f);
@@ -27,7 +27,7 @@ public class GoodiesPuff : MonoBehaviour
         // object, so OnDestroy removes it separately.
         inst.GravityMarker.transform.parent = to;
         inst.GravityMarker.transform.localPosition = new Vector3(0f, 0f, -10f);
-        inst.GravityMarker.size = spawnOffset;
+        inst.GravityMarker.size = markerSize;
 
         inst.transform.localScale = new Vector3(systemScale, systemScale, systemScale);
 
@@ -41,7 +41,7 @@ public class GoodiesPuff : MonoBehaviour
         // Restarts the system at time zero so the new seed and settings apply.
         inst.ParticleSystem.Simulate(0f, true, true);
 
-        inst.Gravitation.Strength = duration;
+        inst.Gravitation.Strength = pullStrength;
         inst._count = quantity;
         inst._onCollision = onCollision;
         inst._onCompleted = onComplete;

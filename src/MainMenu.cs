@@ -220,10 +220,10 @@ public class MainMenu : SceneScreen
         }
 
         // Steps to the next bundle for the next press, wrapping from value 4 back to 0.
-        var buff = (int)_bundle;
-        buff++;
-        if (buff > 4) buff = 0;
-        _bundle = (BundleType)buff;
+        var nextBundle = (int)_bundle;
+        nextBundle++;
+        if (nextBundle > 4) nextBundle = 0;
+        _bundle = (BundleType)nextBundle;
     }
 
     private void UpdateLabel()
@@ -231,7 +231,7 @@ public class MainMenu : SceneScreen
         if (Player.Instance.IsTutorial)
         {
             // Tutorial levels are negative, so Level + 8 numbers them from 1.
-            LevelNumber.Text = string.Format("T{0}", Player.Instance.Level + 7 + 1);
+            LevelNumber.Text = string.Format("T{0}", Player.Instance.Level + Levels.TOTAL_TUTORIALS + 1);
         }
         else
         {

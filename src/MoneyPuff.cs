@@ -13,7 +13,7 @@ public static class MoneyPuff
         for (int i = 0; i < count; i++)
         {
             // Coin i waits an extra i × 0.05 s, so ten coins leave over 0.45 s.
-            var d = delay + i * 0.05f;
+            var coinDelay = delay + i * 0.05f;
             var coin = new GameObject("c" + i).AddComponent<tk2dSprite>();
             coin.gameObject.layer = layer;
             // The z offset of i gives each coin its own depth.
@@ -29,7 +29,7 @@ public static class MoneyPuff
                     ),
                     new InvokeAction(() =>
                     {
-                        FlyTo(coin, UiBar.Instance.CreditsCounter.transform.position + new Vector3(0, -20, -20), d, () =>
+                        FlyTo(coin, UiBar.Instance.CreditsCounter.transform.position + new Vector3(0, -20, -20), coinDelay, () =>
                         {
                             // Credit is granted per landed coin, not up front.
                             Player.Instance.Credits++;

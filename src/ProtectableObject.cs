@@ -31,17 +31,17 @@ public class ProtectableObject : FieldObject
             {
                 if (animate)
                 {
-                    var sprite = Instantiate(Particles.BreakTheIce);
-                    sprite.transform.position = transform.position + new Vector3(0f, 10f, -10f);
-                    sprite.transform.localScale = Vector3.one;
+                    var particles = Instantiate(Particles.BreakTheIce);
+                    particles.transform.position = transform.position + new Vector3(0f, 10f, -10f);
+                    particles.transform.localScale = Vector3.one;
 
                     if (_protection.Type == Protection.Types.Moss || _protection.Type == Protection.Types.DoubleMoss)
                     {
-                        var emission = sprite.main;
-                        var color = emission.startColor;
+                        var main = particles.main;
+                        var color = main.startColor;
                         color.colorMin = Palette.MossColor1;
                         color.colorMax = Palette.MossColor2;
-                        emission.startColor = color;
+                        main.startColor = color;
 
                         SoundManager.Instance.PlaySfx(Audio.LeafsDestroy);
                     }
@@ -53,8 +53,8 @@ public class ProtectableObject : FieldObject
 
                 // Read the type before destroying the cover, because the reference is cleared just
                 // below.
-                var ice = _protection.Type == Protection.Types.DoubleIce;
-                var moss = _protection.Type == Protection.Types.DoubleMoss;
+                var doubleIce = _protection.Type == Protection.Types.DoubleIce;
+                var doubleMoss = _protection.Type == Protection.Types.DoubleMoss;
                 Destroy(_protection.gameObject);
                 _protection = null;
 
@@ -64,11 +64,11 @@ public class ProtectableObject : FieldObject
 
                 // Double cover breaks in two steps: the first hit swaps it for a single layer of
                 // the same kind, added without animation.
-                if (ice)
+                if (doubleIce)
                 {
                     SetProtection(Instantiate(Objects.Ice), false);
                 }
-                else if (moss)
+                else if (doubleMoss)
                 {
                     SetProtection(Instantiate(Objects.Moss), false);
                 }
@@ -99,20 +99,20 @@ public class ProtectableObject : FieldObject
                     _protection.Sprite.RunTween(new Tween.ColorTo(Color.white, 1.2f, Tween.ColorChannels.Alpha));
                 }
 
-                var sprite = Instantiate(Particles.ShatteredIce);
-                sprite.transform.parent = _protection.transform;
-                sprite.transform.localPosition = new Vector3(0f, 10f, -10f);
-                sprite.transform.localScale = Vector3.one;
+                var particles = Instantiate(Particles.ShatteredIce);
+                particles.transform.parent = _protection.transform;
+                particles.transform.localPosition = new Vector3(0f, 10f, -10f);
+                particles.transform.localScale = Vector3.one;
 
                 // The shard particles are recoloured green for both moss types; ice keeps the
                 // default colours.
                 if (_protection.Type == Protection.Types.Moss || _protection.Type == Protection.Types.DoubleMoss)
                 {
-                    var emission = sprite.main;
-                    var color = emission.startColor;
+                    var main = particles.main;
+                    var color = main.startColor;
                     color.colorMin = Palette.MossColor1;
                     color.colorMax = Palette.MossColor2; 
-                    emission.startColor = color;
+                    main.startColor = color;
                 }
 
             }

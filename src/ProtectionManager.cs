@@ -53,8 +53,8 @@ public class ProtectionManager : MonoBehaviour
                     {
                         return;
                     }
-                    var obj = Board[w, h].Content;
-                    var protectableObject = obj as ProtectableObject;
+                    var content = Board[w, h].Content;
+                    var protectableObject = content as ProtectableObject;
 					if (protectableObject != null)
 					{
 						if (protectableObject.Protection != null)
@@ -86,38 +86,38 @@ public class ProtectionManager : MonoBehaviour
     /// <param name="h"></param>
     void TryAddNeighboursTo(ref List<ProtectableObject> targets, int w, int h)
     {
-        var o = Board[w, h].Content;
+        var content = Board[w, h].Content;
         // Bounds are checked against the content's own Cell coordinates, not w and h.
-        if (o.Cell.W > 0 && Board[w - 1, h] != null)
+        if (content.Cell.W > 0 && Board[w - 1, h] != null)
         {
-            var t = CheckPossibitity(Board[w - 1, h]);
-            if (t != null)
+            var target = CheckPossibitity(Board[w - 1, h]);
+            if (target != null)
             {
-                targets.Add(t);
+                targets.Add(target);
             }
         }
-        if (o.Cell.W < Board.Width - 1 && Board[w + 1, h] != null)
+        if (content.Cell.W < Board.Width - 1 && Board[w + 1, h] != null)
         {
-            var t = CheckPossibitity(Board[w + 1, h]);
-            if (t != null)
+            var target = CheckPossibitity(Board[w + 1, h]);
+            if (target != null)
             {
-                targets.Add(t);
+                targets.Add(target);
             }
         }
-        if (o.Cell.H > 0 && Board[w, h - 1] != null)
+        if (content.Cell.H > 0 && Board[w, h - 1] != null)
         {
-            var t = CheckPossibitity(Board[w, h - 1]);
-            if (t != null)
+            var target = CheckPossibitity(Board[w, h - 1]);
+            if (target != null)
             {
-                targets.Add(t);
+                targets.Add(target);
             }
         }
-        if (o.Cell.H < Board.Height - 2 && Board[w, h + 1] != null)
+        if (content.Cell.H < Board.Height - 2 && Board[w, h + 1] != null)
         {
-            var t = CheckPossibitity(Board[w, h + 1]);
-            if (t != null)
+            var target = CheckPossibitity(Board[w, h + 1]);
+            if (target != null)
             {
-                targets.Add(t);
+                targets.Add(target);
             }
         }
     }

@@ -344,13 +344,13 @@ public class Scroll : MonoBehaviour
     /// Corrects manual dragging edge.
     /// </summary>
     /// <param name="vertical"></param>
-    /// <param name="minEdge"></param>
-    private void CorrectEdgeManual(bool vertical, bool minEdge)
+    /// <param name="maxEdge"></param>
+    private void CorrectEdgeManual(bool vertical, bool maxEdge)
     {
         // measured segement of border-out of bound
         float segment = vertical 
-            ? ((Borders.height - ScreenSize.y) * (minEdge ? 0.5f : -0.5f) - Borders.y - _startedPosition.y) 
-            : ((Borders.width - ScreenSize.x) * (minEdge ? 0.5f : -0.5f) - Borders.x - _startedPosition.x);
+            ? ((Borders.height - ScreenSize.y) * (maxEdge ? 0.5f : -0.5f) - Borders.y - _startedPosition.y) 
+            : ((Borders.width - ScreenSize.x) * (maxEdge ? 0.5f : -0.5f) - Borders.x - _startedPosition.x);
         // Segment is the offset at which the crossed border is reached, so offset − segment is the
         // overshoot.
         float offset = vertical ? _offsetAbsolute.y : _offsetAbsolute.x;
@@ -366,20 +366,20 @@ public class Scroll : MonoBehaviour
             backStarted = segment - offset;
         }
         // elastic is out of max value, underline over-pull, and move default vector
-        else if (((minEdge && offset > segment + ElasticZone * _elasticDrag) ||
-            (!minEdge && offset < segment - ElasticZone * _elasticDrag)))
+        else if (((maxEdge && offset > segment + ElasticZone * _elasticDrag) ||
+            (!maxEdge && offset < segment - ElasticZone * _elasticDrag)))
         {
             // Past a pull of ElasticZone × _elasticDrag the anchor is re-set and the offset
             // reduced, which holds the panel at border + ElasticZone; dragging back starts to move
             // it at once.
-            backStarted = segment - offset + ElasticZone * (minEdge ? _elasticDrag : -_elasticDrag);
+            backStarted = segment - offset + ElasticZone * (maxEdge ? _elasticDrag : -_elasticDrag);
             if (_elasticDrag > 1f)
             {
-                backOffset = ElasticZone * (_elasticDrag - 1f) * (minEdge ? -1 : 1);
+                backOffset = ElasticZone * (_elasticDrag - 1f) * (maxEdge ? -1 : 1);
             }
         }
         // upper or right - backwards
-        else if (minEdge)
+        else if (maxEdge)
         {
             // The pull past the border, as a 0..1 share of ElasticZone × _elasticDrag, is mapped
             // onto at most ElasticZone of visible travel. Example: zone 50 and drag 3 take 150
@@ -408,13 +408,13 @@ public class Scroll : MonoBehaviour
     /// Corrects end-of-inertia scrolling positioning.
     /// </summary>
     /// <param name="vertical"></param>
-    /// <param name="minEdge"></param>
-    private void CorrectEdgeInertia(bool vertical, bool minEdge)
+    /// <param name="maxEdge"></param>
+    private void CorrectEdgeInertia(bool vertical, bool maxEdge)
     {
         // measured segement of border-out of bound
         float segment = vertical ?
-            ((Borders.height - ScreenSize.y) * (minEdge ? 0.5f : -0.5f) - Borders.y - _startedPosition.y) :
-            ((Borders.width - ScreenSize.x) * (minEdge ? 0.5f : -0.5f) - Borders.x - _startedPosition.x);
+            ((Borders.height - ScreenSize.y) * (maxEdge ? 0.5f : -0.5f) - Borders.y - _startedPosition.y) :
+            ((Borders.width - ScreenSize.x) * (maxEdge ? 0.5f : -0.5f) - Borders.x - _startedPosition.x);
         float offset = vertical ? _offsetAbsolute.y : _offsetAbsolute.x;
         // capping max overstep
         if (offset - segment > ElasticZone)
@@ -430,7 +430,7 @@ public class Scroll : MonoBehaviour
         if (vertical)
         {
             // bouncing off the edge back
-            if ((minEdge && offset - segment > 0f) || (!minEdge && offset -segment < 0f))
+            if ((maxEdge && offset - segment > 0f) || (!maxEdge && offset -segment < 0f))
             {
                 _startedPosition.y = _transform.localPosition.y + segment - offset;
                 // The overshoot is stored here for the bounce lerp in Update to bring back to
@@ -440,7 +440,7 @@ public class Scroll : MonoBehaviour
                 if (OnBorderReached != null)
                 {
                     // The upper edge is reported as Top and the lower edge as Bottom.
-                    OnBorderReached(this, (minEdge ? Border.Top : Border.Bottom));
+                    OnBorderReached(this, (maxEdge ? Border.Top : Border.Bottom));
                 }
             }
             // nothing overstepped
@@ -453,14 +453,14 @@ public class Scroll : MonoBehaviour
         else
         {
             // bouncing off the edge back
-            if ((minEdge && offset - segment > 0f) || (!minEdge && offset - segment < 0f))
+            if ((maxEdge && offset - segment > 0f) || (!maxEdge && offset - segment < 0f))
             {
                 _startedPosition.x = _transform.localPosition.x + segment - offset;
                 _offsetRelative.x = offset - segment;
                 _bounceTime.x += .000001f;  // so it won't set underInertia to false upon reaching the edge
                 if (OnBorderReached != null)
                 {
-                    OnBorderReached(this, (minEdge ? Border.Right : Border.Left));
+                    OnBorderReached(this, (maxEdge ? Border.Right : Border.Left));
                 }
             }
             // nothing overstepped

@@ -73,7 +73,7 @@ public class SkullBig : BigObject
             
             // Scans around Cell and every entry of Cells except [0, 0]. A cell near two scanned
             // cells can be collected twice.
-            InvokeFrom(Cell, inner, outer);
+            CollectAround(Cell, inner, outer);
 
             for (var j = 0; j < Cells.GetLength(1); ++j)
             {
@@ -82,7 +82,7 @@ public class SkullBig : BigObject
                     if(i == 0 && j == 0)
                         continue;
                     
-                    InvokeFrom(Cells[i, j], inner, outer);
+                    CollectAround(Cells[i, j], inner, outer);
                 }
             }
 
@@ -164,7 +164,7 @@ public class SkullBig : BigObject
     /// Uses the same 12-cell shape and filters as Skull. The four orthogonal neighbours go to inner
     /// and the rest to outer; either list may gain duplicates.
     /// </summary>
-    void InvokeFrom(Cell cell, List<Cell> inner, List<Cell> outer)
+    void CollectAround(Cell cell, List<Cell> inner, List<Cell> outer)
     {
         Board board = GameManager.Instance.Board;
 

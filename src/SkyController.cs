@@ -37,31 +37,31 @@ public class SkyController : MonoBehaviour
         {
             if (_animateForward[i])
             {
-                var a = AnimatedStars[i].color.a;
-                if (a >= 1f)
+                var alpha = AnimatedStars[i].color.a;
+                if (alpha >= 1f)
                     _animateForward[i] = false;
                 else
                 {
                     var col = AnimatedStars[i].color;
-                    col.a = (a += (BlinkSpeed * Time.deltaTime));
+                    col.a = (alpha += (BlinkSpeed * Time.deltaTime));
                     AnimatedStars[i].color = col;
                 }
             }
             else
             {
-                var a = AnimatedStars[i].color.a;
+                var alpha = AnimatedStars[i].color.a;
                 var col = AnimatedStars[i].color;
-                col.a = (a -= (BlinkSpeed * Time.deltaTime));
+                col.a = (alpha -= (BlinkSpeed * Time.deltaTime));
 
                 // Alpha is clamped to BaseTransparent so a returning star rests exactly at base
                 // alpha.
-                var b = a <= BaseTransparent;
-                if (b)
+                var reachedBase = alpha <= BaseTransparent;
+                if (reachedBase)
                     col.a = BaseTransparent;
 
                 AnimatedStars[i].color = col;
 
-                if (b)
+                if (reachedBase)
                 {
                     var star = AnimatedStars[i];
                     AnimatedStars.RemoveAt(i);

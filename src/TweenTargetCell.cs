@@ -28,36 +28,36 @@ public sealed class TweenTargetCell : Tween.TweenTarget
 
 public static class TweenTargetCellExtension
 {
-    public static TweenTargetCell GetTweenTarget(this Cell obj)
+    public static TweenTargetCell GetTweenTarget(this Cell cell)
     {
-        return Tween.TweenTarget.GetInstance<TweenTargetCell>(obj.gameObject);
+        return Tween.TweenTarget.GetInstance<TweenTargetCell>(cell.gameObject);
     }
 
-    public static void RunTween(this Cell obj, Tween.BaseTween tween, Tween.TimeMode timeMode = Tween.TimeMode.Regular)
+    public static void RunTween(this Cell cell, Tween.BaseTween tween, Tween.TimeMode timeMode = Tween.TimeMode.Regular)
     {
         Tween.TweenManager.Instance.AddTween(
-            Tween.TweenTarget.GetInstance<TweenTargetCell>(obj.gameObject), tween, timeMode);
+            Tween.TweenTarget.GetInstance<TweenTargetCell>(cell.gameObject), tween, timeMode);
     }
 
-    public static void StopTween(this Cell obj, Tween.BaseTween tween)
+    public static void StopTween(this Cell cell, Tween.BaseTween tween)
     {
         Tween.TweenManager.Instance.RemoveTween(
-            Tween.TweenTarget.GetInstance<TweenTargetCell>(obj.gameObject), tween);
+            Tween.TweenTarget.GetInstance<TweenTargetCell>(cell.gameObject), tween);
     }
 
     /// <summary>
     /// Removes tweens by tag instead of by instance.
     /// </summary>
-    public static void StopTween(this Cell obj, int tag)
+    public static void StopTween(this Cell cell, int tag)
     {
         Tween.TweenManager.Instance.RemoveTween(
-            Tween.TweenTarget.GetInstance<TweenTargetCell>(obj.gameObject), tag);
+            Tween.TweenTarget.GetInstance<TweenTargetCell>(cell.gameObject), tag);
     }
 
-    public static void StopAllTweens(this Cell obj)
+    public static void StopAllTweens(this Cell cell)
     {
         // Removes the whole target from the manager, stopping every tween on the cell.
         Tween.TweenManager.Instance.RemoveTarget(
-            Tween.TweenTarget.GetInstance<TweenTargetCell>(obj.gameObject));
+            Tween.TweenTarget.GetInstance<TweenTargetCell>(cell.gameObject));
     }
 }

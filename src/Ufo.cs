@@ -30,7 +30,7 @@ public class Ufo : MonoBehaviour
 
     int _multiplier = 1;
     int _activeLight = 0;
-    int _tapped = 0;
+    int _tapCount = 0;
 
     bool _used = false;
 
@@ -173,11 +173,11 @@ public class Ufo : MonoBehaviour
     private void OnTap(object sender, EventArgs e)
     {
         // At most five paid taps, and none once the saucer is leaving.
-        if (_tapped >= 5 || _used) return;
+        if (_tapCount >= 5 || _used) return;
 
         Animator.Play("Bounce");
 
-        _tapped++;
+        _tapCount++;
 
         // The reward is indexed by multiplier minus one, so UFO_BONUSES needs at least five
         // entries; owning the pig triples it.
@@ -189,7 +189,7 @@ public class Ufo : MonoBehaviour
 
         // Tiers 1–3 take five taps and then leave. Tiers 4–5 end after three taps with an offer
         // dialog: boosters at tier 4, extra coins at tier 5.
-        if (_tapped >= (_multiplier <= 3 ? 5 : 3))
+        if (_tapCount >= (_multiplier <= 3 ? 5 : 3))
         {
             if (_multiplier <= 3)
             {
@@ -266,9 +266,9 @@ public class Ufo : MonoBehaviour
             () => UiBar.Instance.CollectCreditEffect(),
             Materials.Coin,
             spriteSize: 64f,
-            spawnOffset: new Vector2(250f, 20f),
+            markerSize: new Vector2(250f, 20f),
             onComplete: () => Player.Instance.Credits += value,
-            duration: 40f);
+            pullStrength: 40f);
     }
 
     void GetBoosters()
