@@ -40,7 +40,7 @@ public class BoostersDialog : PigPromoDialog
         MaxBooster.BuyButton.OnPressed += OnBuyBoosterPressed;
         ShuffleBooster.BuyButton.OnPressed += OnBuyBoosterPressed;
 
-        // The numbers are prices, presumably in credits; the shown code does not say.
+        // The numbers are prices in credits.
         PlusBooster.Init(BoosterType.PlusLevel, 35, Player.Instance.BoosterPlus);
         DestroyBooster.Init(BoosterType.DestroyObject, 25, Player.Instance.BoosterDestroy);
         MaxBooster.Init(BoosterType.UpDiceToMaxLevel, 30, Player.Instance.BoosterMax);

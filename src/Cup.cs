@@ -47,7 +47,7 @@ public class Cup : MonoBehaviour
 			}
 			
 			_cupType = value;
-			_mesh = (MeshBaker)Instantiate(Cups.Get(_cupType));
+			_mesh = Instantiate(Cups.Get(_cupType));
 			// The new model is parented to the cup, then reset to its origin at unit scale.
 			_mesh.transform.parent		= transform;
 			_mesh.transform.localPosition = Vector3.zero;

@@ -106,9 +106,7 @@ public class GameSession : IBinarySerializable
 
     public void Save()
     {
-        string fname = FILE_NAME;
-
-        Storage.SaveBinary(fname, this);
+        Storage.SaveBinary(FILE_NAME, this);
     }
 
     public static bool Load(Board board)
