@@ -133,9 +133,9 @@ public static class AdHelper
     /// </summary>
     private static void CalculateCounter()
     {
-        Player.Instance.InterstitialTrigger = 3;
+        Player.Instance.InterstitialTrigger = Const.SESSIONS_TO_INTERSTITIAL;
 
-        if (Player.Instance.Level >= 35)
+        if (Player.Instance.Level >= Const.DECREASE_ADS_DELAY_AFTER)
             Player.Instance.InterstitialTrigger--;
     }
 }

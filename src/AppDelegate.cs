@@ -229,31 +229,31 @@ public class AppDelegate : AppDelegateBase
 
         // Tutorials whose level the synced round has passed are marked done, so they do not
         // replay. For example, round 30 passes the four booster tutorials, Zero and Ice.
-        if (Player.Instance.Level > 4)
+        if (Player.Instance.Level > Const.DESTROY_BOOSTER_UNLOCKS_AT)
             Player.Instance.BoosterDestroyTutorialPassed = true;
 
-        if (Player.Instance.Level > 5)
+        if (Player.Instance.Level > Const.MAX_BOOSTER_UNLOCKS_AT)
             Player.Instance.BoosterMaxTutorialPassed = true;
 
-        if (Player.Instance.Level > 6)
+        if (Player.Instance.Level > Const.PLUS_BOOSTER_UNLOCKS_AT)
             Player.Instance.BoosterPlusTutorialPassed = true;
 
-        if (Player.Instance.Level > 7)
+        if (Player.Instance.Level > Const.SHUFFLE_BOOSTER_UNLOCKS_AT)
             Player.Instance.BoosterShuffleTutorialPassed = true;
 
-        if (Player.Instance.Level > 91)
+        if (Player.Instance.Level > Const.DOUBLE_ICE_TUTORIAL_AT)
             Player.Instance.DoubleIceTutorialPassed = true;
 
-        if (Player.Instance.Level > 71)
+        if (Player.Instance.Level > Const.MOSS_TUTORIAL_AT)
             Player.Instance.MossTutorialPassed = true;
 
-        if (Player.Instance.Level > 25)
+        if (Player.Instance.Level > Const.ICE_TUTORIAL_AT)
             Player.Instance.IceTutorialPassed = true;
 
-        if (Player.Instance.Level > 10)
+        if (Player.Instance.Level > Const.ZERO_TUTORIAL_AT)
             Player.Instance.ZeroTutorialPassed = true;
 
-        if (Player.Instance.Level > 50)
+        if (Player.Instance.Level > Const.SKULL_TUTORIAL_AT)
             Player.Instance.SkullTutorialPassed = true;
 
         // The saved board belongs to the old round, so both the file and the in-memory session are
@@ -350,7 +350,7 @@ public class AppDelegate : AppDelegateBase
             LocalNotifications.Schedule(
                 "EnergyRestored",
                 "Energy full! Let's continue our brainy quest!",
-                Player.Instance.EnergyLastUse.AddMinutes((Player.Instance.PigBought ? 7 : 5) * Const.ENERGY_RESPAWN_TIME.TotalMinutes));
+                Player.Instance.EnergyLastUse.AddMinutes((Player.Instance.PigBought ? Const.EXTENDED_ENERGY : Const.MAX_ENERGY) * Const.ENERGY_RESPAWN_TIME.TotalMinutes));
         }
 
         LocalNotifications.Schedule("DailyBonus", "Daily bonus ready! Play to get free goodies!", Player.Instance.DailyBonusLastTime.AddHours(24));

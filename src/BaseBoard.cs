@@ -50,7 +50,7 @@ public abstract class BaseBoard : MonoBehaviour
                 cell.transform.localScale = new Vector3(1f, 1f, 1f);
                 // Cells are 112 units apart, centred on the board. With Width 7, w = 0 sits at (0
                 // - 3.5 + 0.5) * 112 = -336. Z rises slightly per row.
-                cell.transform.localPosition = new Vector3((w - Width * 0.5f + 0.5f) * 112f, (h - Height * 0.5f + 0.5f) * 112f, h * 0.2f);
+                cell.transform.localPosition = new Vector3((w - Width * 0.5f + 0.5f) * Cell.SIZE, (h - Height * 0.5f + 0.5f) * Cell.SIZE, h * 0.2f);
 
                 if (cell.Active)
                 {
@@ -181,29 +181,29 @@ public abstract class BaseBoard : MonoBehaviour
 
                 for (int i = 0; i < line.Count; i++)
                 {
-                    var cell = line[i].Content;
+                    var content = line[i].Content;
 
-                    if (cell == null)
+                    if (content == null)
                     {
                         continue;
                     }
-                    else if (line[i] != source && cell.Type == FieldObject.Types.Dice && cell.Level == 5 && ((Dice)cell).Protection == null && !((Dice)cell).PowerUsed)
+                    else if (line[i] != source && content.Type == FieldObject.Types.Dice && content.Level == 5 && ((Dice)content).Protection == null && !((Dice)content).PowerUsed)
                     {
-                        if (cell.Type == FieldObject.Types.Dice)
+                        if (content.Type == FieldObject.Types.Dice)
                         {
-                            ((Dice)cell).PowerUsed = true;
+                            ((Dice)content).PowerUsed = true;
                         }
 
                         LineStrike(line[i], !row, combo + 1);
                         adjacentStorms++;
                     }
-                    else if (cell != null && cell.Type == FieldObject.Types.Dice)
+                    else if (content != null && content.Type == FieldObject.Types.Dice)
                     {
-                        var dice = ((Dice)cell);
+                        var dice = ((Dice)content);
 
                         // Dice that have already fired are left to their own strike, except the
                         // one on the source cell.
-                        if (dice.PowerUsed && cell.Cell != source)
+                        if (dice.PowerUsed && content.Cell != source)
                         {
                             continue;
                         }
@@ -212,7 +212,7 @@ public abstract class BaseBoard : MonoBehaviour
                     }
                     else
                     {
-                        cell.Destroy();
+                        content.Destroy();
                     }
                 }
 
@@ -239,7 +239,7 @@ public abstract class BaseBoard : MonoBehaviour
 
     void RayStrike(Cell source, bool row, bool back, bool skipSource, bool secondRay, ref List<Cell> line)
     {
-        List<Cell> tmp = new List<Cell>();
+        List<Cell> rayCells = new List<Cell>();
 
         // Position along the ray's axis.
         int index = (row ? source.W : source.H) + (skipSource ? 1 : 0);
@@ -260,7 +260,7 @@ public abstract class BaseBoard : MonoBehaviour
 
             if (!secondRay)
             {
-                tmp.Add(block);
+                rayCells.Add(block);
             }
             else
             {
@@ -280,14 +280,14 @@ public abstract class BaseBoard : MonoBehaviour
         // line in ascending order.
         if (back)
         {
-            for (int i = tmp.Count - 1; i >= 0; --i)
+            for (int i = rayCells.Count - 1; i >= 0; --i)
             {
-                line.Add(tmp[i]);
+                line.Add(rayCells[i]);
             }
         }
         else
         {
-            line.AddRange(tmp);
+            line.AddRange(rayCells);
         }
     }
 

@@ -190,7 +190,7 @@ public class Board : BaseBoard, IBinarySerializable
     /// </summary>
     bool HaveAvailableMoves()
     {
-        _timeToShine = 10;
+        _timeToShine = Const.SECONDS_TO_HIGHLIGHT_MOVE;
 
         if (_availableMove != null)
         {
@@ -299,7 +299,7 @@ public class Board : BaseBoard, IBinarySerializable
         _shuffling = true;
 
         var toShuffle = new List<Dice>();
-        // The second argument presumably limits the iteration; the shown code does not say how.
+        // The second argument leaves out the top row (the spawners).
         Foreach(cell =>
         {
             if (cell.Content != null && 
@@ -444,13 +444,13 @@ public class Board : BaseBoard, IBinarySerializable
         b.RunTween(new Sequence(
                   new Delay(delay),
                   new EaseExponentialOut(
-                  new PositionTo(b.Cell.transform.position + new Vector3(0, 0, -10), .5f, Space.Self, Axes.XYZ)))
+                  new PositionTo(b.Cell.transform.position + new Vector3(0, 0, Cell.OBJECTS_OFFSET), .5f, Space.Self, Axes.XYZ)))
                   );
 
         a.RunTween(new Sequence(
                   new Delay(delay += 0.04f),
                   new EaseExponentialOut(
-                  new PositionTo(a.Cell.transform.position + new Vector3(0, 0, -10), .5f, Space.Self, Axes.XYZ))
+                  new PositionTo(a.Cell.transform.position + new Vector3(0, 0, Cell.OBJECTS_OFFSET), .5f, Space.Self, Axes.XYZ))
                  ,
                  new InvokeAction(() =>
                  {

@@ -18,7 +18,7 @@ public class BoostersBonusDialog : Dialog
         PlayVideoButton.OnPressed += OnPlayVideoPressed;
         // The lower bound is 3 only for the Booster5Off placement, otherwise 1; the upper bound is
         // always 3.
-        CounterLabel.Text = string.Format("{0}–{1} BOOSTERS",AppDelegate.Instance.UnityAdsPlacement == AdsType.Booster5Off ? 3 : 1, 3);
+        CounterLabel.Text = string.Format("{0}–{1} BOOSTERS",AppDelegate.Instance.UnityAdsPlacement == AdsType.Booster5Off ? 3 : Const.UFO_BOOSTER_REWARD_MIN, Const.UFO_BOOSTER_REWARD_MAX);
 
         base.Start();
 

@@ -123,7 +123,7 @@ public class BundleDialog : Dialog
         // the dialog closes.
         Player.Instance.SaleTime = Player.Instance.SafeUtcNow;
         Player.Instance.LastBundleWasBought = true;
-        Player.Instance.SessionsToSale += 15;
+        Player.Instance.SessionsToSale += Const.SESSIONS_TO_SALE_BOUGHT;
         StartCoroutine(Reward());
 
         var product = (e as InAppArgs).Product;
@@ -136,7 +136,7 @@ public class BundleDialog : Dialog
     /// </summary>
     IEnumerator Reward()
     {
-        var coinsReward = 1500;
+        var coinsReward = Const.BUNDLE_COINS_REWARD;
         var boostersReward = 10;
 
         switch (Type)
@@ -144,12 +144,12 @@ public class BundleDialog : Dialog
             case BundleType.Mega40:
             case BundleType.Mega60:
                 Player.Instance.PigBought = true;
-                coinsReward = 1000;
+                coinsReward = Const.MEGA_BUNDLE_COINS_REWARD;
                 boostersReward = 5;
                 break;
             case BundleType.StarterPack:
                 Player.Instance.IsNoAdsPurchased = true;
-                coinsReward = 500;
+                coinsReward = Const.STARTER_PACK_COINS_REWARD;
                 boostersReward = 3;
                 break;
         }

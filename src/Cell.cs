@@ -144,7 +144,7 @@ public class Cell : MonoBehaviour
 
 			// On levels 4 to 6, a tap counts only on the tutorial cell until that tutorial is
 			// passed.
-			if (Player.Instance.Level == 4)
+			if (Player.Instance.Level == Const.DESTROY_BOOSTER_UNLOCKS_AT)
 			{
 				if (!Player.Instance.BoosterDestroyTutorialPassed)
 				{
@@ -156,7 +156,7 @@ public class Cell : MonoBehaviour
 				Player.Instance.BoosterDestroyTutorialPassed = true;
 				GameManager.Instance.EndBoosterTutorial ();
 			}
-			else if (Player.Instance.Level == 5)
+			else if (Player.Instance.Level == Const.MAX_BOOSTER_UNLOCKS_AT)
 			{
 				if (!Player.Instance.BoosterMaxTutorialPassed)
 				{
@@ -168,7 +168,7 @@ public class Cell : MonoBehaviour
 				Player.Instance.BoosterMaxTutorialPassed = true;
 				GameManager.Instance.EndBoosterTutorial ();
 			}
-			else if (Player.Instance.Level == 6)
+			else if (Player.Instance.Level == Const.PLUS_BOOSTER_UNLOCKS_AT)
 			{
 				if (!Player.Instance.BoosterPlusTutorialPassed)
 				{
@@ -319,7 +319,7 @@ public class Cell : MonoBehaviour
 		}
 
 		// Определение того, нужно ли обрушаться со сторон
-		bool voidCell = false;
+		bool marked = false;
 		if (W > 0)
 		{
 			if (Board [W - 1, H + 1].Content == null)
@@ -329,7 +329,7 @@ public class Cell : MonoBehaviour
 			else if (Board [W - 1, H + 1].Content.State == State.Idle)
 			{
 				Board [W - 1, H + 1].Content.State = State.ForCheck;
-				voidCell = true;
+				marked = true;
 			}
 		}
 
@@ -342,11 +342,11 @@ public class Cell : MonoBehaviour
 			else if (Board [W + 1, H + 1].Content.State == State.Idle)
 			{
 				Board [W + 1, H + 1].Content.State = State.ForCheck;
-				voidCell = true;
+				marked = true;
 			}
 		}
 
-		return voidCell;
+		return marked;
 	}
 
 

@@ -656,18 +656,18 @@ public static class Levels
 
 	public const int MAX_NON_REPEATED = 30;
 
-	public static string GetPath(int num = 0) 
+	public static string GetPath(int level = 0) 
 	{
-		if(num == 0)
-				num = Player.Instance.Level;
+		if(level == 0)
+				level = Player.Instance.Level;
 
-		if(num<0) 
+		if(level<0) 
 		{ 
-				num = Mathf.Clamp(num,-TOTAL_TUTORIALS,-1);
-				return string.Format("Levels/Tutorial/level{0:00}",num+@TOTAL_TUTORIALS+1);
+				level = Mathf.Clamp(level,-TOTAL_TUTORIALS,-1);
+				return string.Format("Levels/Tutorial/level{0:00}",level+TOTAL_TUTORIALS+1);
 		}
-		if(num<=TOTAL_CONSTRUCTED) 
-				return string.Format("Levels/Constructed/level{0:00}",num);
+		if(level<=TOTAL_CONSTRUCTED) 
+				return string.Format("Levels/Constructed/level{0:00}",level);
         else			
 				return string.Format("Levels/Random/level{0:00}",Player.Instance.GetRandomLevel());
 	}

@@ -27,8 +27,8 @@ public class EnergyDialog : PigPromoDialog
     
     protected override void Start()
     {
-        EnergyForVideo.Text = "+" + 2;
-        EnergyForCredits.Text = "+" + (Player.Instance.PigBought ? 7 : 5);
+        EnergyForVideo.Text = "+" + Const.ENERGY_FOR_VIDEO;
+        EnergyForCredits.Text = "+" + (Player.Instance.PigBought ? Const.EXTENDED_ENERGY : Const.MAX_ENERGY);
         CreditsButton.Cost = 75;
         CloseButton.OnPressed += OnClosePressed;
         CreditsButton.OnPressed += OnCreditsButtonPressed;
@@ -57,7 +57,7 @@ public class EnergyDialog : PigPromoDialog
     {
         // Energy is set, not added, so the amount shown in Start must match: 7 with the pig perk,
         // otherwise 5.
-        Player.Instance.Energy = Player.Instance.PigBought ? 7 : 5;
+        Player.Instance.Energy = Player.Instance.PigBought ? Const.EXTENDED_ENERGY : Const.MAX_ENERGY;
         
 		GameAnalytics.NewDesignEvent("Bought:Energy");
 		GameAnalytics.NewDesignEvent("CreditzSpent:Energy", CreditsButton.Cost);
@@ -65,7 +65,7 @@ public class EnergyDialog : PigPromoDialog
 
     private void OnVideoButtonPressed(object sender, EventArgs e)
     {
-        Player.Instance.Energy = 2;
+        Player.Instance.Energy = Const.ENERGY_FOR_VIDEO;
         
 		GameAnalytics.NewDesignEvent("RewardedVideo:Energy");
     }

@@ -333,9 +333,9 @@ public class FieldObject : MonoBehaviour
         var clone = Instantiate(gameObject).GetComponent<FieldObject>();
         clone.name = name;
         clone.Cell = cell;
-        Vector3 tmp = cell.transform.position + new Vector3(0, 112f, -9.8f);
-        clone.transform.position = tmp;
-        clone._prevPosition = tmp;
+        Vector3 startPosition = cell.transform.position + new Vector3(0, Cell.SIZE, -9.8f);
+        clone.transform.position = startPosition;
+        clone._prevPosition = startPosition;
 
         Cell.Content = null;
 
@@ -369,7 +369,7 @@ public class FieldObject : MonoBehaviour
             new InvokeAction(() => { if (Level < 5) target.LevelUp(); }),
             new EaseExponentialOut(new Union(
                 new PositionTo(target.transform.position + new Vector3(0f, 0f, -0.01f), ACTION_TIME, Space.World, Axes.XYZ),
-                new ColorTo(new Color(1f, 1f, 1f, 0f), ACTION_TIME)
+                new ColorTo(Palette.TransparentWhite, ACTION_TIME)
             )),
             new InvokeAction(callback)
         ));
@@ -397,7 +397,7 @@ public class FieldObject : MonoBehaviour
         _glow.transform.localPosition = new Vector3(0f, 0f, -0.1f);
         _glow.transform.localScale = Vector3.one;
         _glow.GetComponent<Renderer>().material = Materials.GameAdditive;
-        _glow.Color = new Color(1f, 1f, 1f, 0f);
+        _glow.Color = Palette.TransparentWhite;
 
         _glow.Sprite.RunTween(new RepeatForever(
             new Sequence(
@@ -520,13 +520,13 @@ public class FieldObject : MonoBehaviour
     public static FieldObject Deserialize(BinaryReader reader, int version)
     {
         var type = (Types)reader.ReadByte();
-        var arg = reader.ReadInt32();
-        var bits = reader.ReadInt32();
+        var level = reader.ReadInt32();
+        var propertyCount = reader.ReadInt32();
         switch (type)
         {
             case Types.Dice:
             case Types.Zero:
-                ProtectableObject pO;
+                ProtectableObject protectable;
 
                 if (type == Types.Dice)
                 {
@@ -536,21 +536,21 @@ public class FieldObject : MonoBehaviour
                         // In game, 0 means a random level and negatives pick from the player's
                         // random dice slots, clamped so -5 reads slot 2 just as -3 does; outside
                         // the game the raw value is kept for editing.
-                        if (arg == 0)
+                        if (level == 0)
                             dice.SetRandomLevel();
-                        else if (arg < 0)
+                        else if (level < 0)
                         {
-                            if (arg < -3)
-                                arg = -3;
-                            dice.Level = Player.Instance.RandDice[-arg - 1];
+                            if (level < -3)
+                                level = -3;
+                            dice.Level = Player.Instance.RandDice[-level - 1];
                         }
                         else
-                            dice.Level = arg;
+                            dice.Level = level;
                     }
                     else
-                        dice.Level = arg;
+                        dice.Level = level;
 
-                    pO = dice;
+                    protectable = dice;
                 }
                 else
                 {
@@ -559,7 +559,7 @@ public class FieldObject : MonoBehaviour
                     if (version < 2)
                         return Create(Types.Zero);
 
-                    pO = (ProtectableObject)Instantiate(GetPrefab(Types.Zero));
+                    protectable = (ProtectableObject)Instantiate(GetPrefab(Types.Zero));
                 }
 
                 var protection = (Protection.Types)reader.ReadInt32();
@@ -568,97 +568,97 @@ public class FieldObject : MonoBehaviour
                     switch (protection)
                     {
                         case Protection.Types.Ice:
-                            pO.SetProtection(Instantiate(Objects.Ice));
+                            protectable.SetProtection(Instantiate(Objects.Ice));
                             break;
                         case Protection.Types.DoubleIce:
-                            pO.SetProtection(Instantiate(Objects.DoubleIce));
+                            protectable.SetProtection(Instantiate(Objects.DoubleIce));
                             break;
                         case Protection.Types.Moss:
-                            pO.SetProtection(Instantiate(Objects.Moss));
+                            protectable.SetProtection(Instantiate(Objects.Moss));
                             break;
                         case Protection.Types.DoubleMoss:
-                            pO.SetProtection(Instantiate(Objects.DoubleMoss));
+                            protectable.SetProtection(Instantiate(Objects.DoubleMoss));
                             break;
                     }
                 }
 
-                return pO;
+                return protectable;
             case Types.RandomObstacle:
-                FieldObject obj = null;
-                for (int i = 0; i < bits; i++)
+                FieldObject obstacle = null;
+                for (int i = 0; i < propertyCount; i++)
                     reader.ReadInt32();
                 if (GameManager.Instance != null)
                 {
                     // Equal to the player's random obstacle value yields a Zero; any other value
                     // yields a skull whose prefab follows the level's skull type and whose level
                     // comes from the level settings, not the stream.
-                    if (arg - Player.Instance.RandObstacles == 0)
-                        obj = Instantiate(Objects.Zero);
+                    if (level - Player.Instance.RandObstacles == 0)
+                        obstacle = Instantiate(Objects.Zero);
                     else
                     {
                         switch (GameManager.Instance.Level.SkullsType)
                         {
                             case Protection.Types.DoubleIce:
-                                obj = Instantiate(Objects.IceSkull);
+                                obstacle = Instantiate(Objects.IceSkull);
                                 break;
                             case Protection.Types.Moss:
-                                obj = Instantiate(Objects.MossSkull);
+                                obstacle = Instantiate(Objects.MossSkull);
                                 break;
                             default:
-                                obj = Instantiate(Objects.Skull);
+                                obstacle = Instantiate(Objects.Skull);
                                 break;
                         }
-                        obj.Level = GameManager.Instance.Level.SkullValue;
+                        obstacle.Level = GameManager.Instance.Level.SkullValue;
                     }
                 }
                 else
                 {
-                    obj = Instantiate(Objects.RandomObstacle);
-                    obj.Level = arg;
-                    if (arg > 0)
-                        obj.Sprite.SetSprite("RandObstacle2");
+                    obstacle = Instantiate(Objects.RandomObstacle);
+                    obstacle.Level = level;
+                    if (level > 0)
+                        obstacle.Sprite.SetSprite("RandObstacle2");
                 }
-                return obj;
+                return obstacle;
 
             case Types.RandomObstacleBig:
-                FieldObject objBig = null;
-                for (int i = 0; i < bits; i++)
+                FieldObject bigObstacle = null;
+                for (int i = 0; i < propertyCount; i++)
                     reader.ReadInt32();
                 if (GameManager.Instance != null)
                 {
-                    if (arg - Player.Instance.RandObstacles == 0)
-                        objBig = Instantiate(Objects.ZeroBig);
+                    if (level - Player.Instance.RandObstacles == 0)
+                        bigObstacle = Instantiate(Objects.ZeroBig);
                     else
                     {
                         switch (GameManager.Instance.Level.SkullsType)
                         {
                             case Protection.Types.DoubleIce:
-                                objBig = Instantiate(Objects.IceSkullBig);
+                                bigObstacle = Instantiate(Objects.IceSkullBig);
                                 break;
                             case Protection.Types.Moss:
-                                objBig = Instantiate(Objects.MossSkullBig);
+                                bigObstacle = Instantiate(Objects.MossSkullBig);
                                 break;
                             default:
-                                objBig = Instantiate(Objects.SkullBig);
+                                bigObstacle = Instantiate(Objects.SkullBig);
                                 break;
                         }
-                        objBig.Level = GameManager.Instance.Level.SkullBigValue;
+                        bigObstacle.Level = GameManager.Instance.Level.SkullBigValue;
                     }
                 }
                 else
                 {
-                    objBig = Instantiate(Objects.RandomObstacleBig);
-                    objBig.Level = arg;
-                    if (arg > 0)
-                        objBig.Sprite.SetSprite("RandObstacleBig2");
+                    bigObstacle = Instantiate(Objects.RandomObstacleBig);
+                    bigObstacle.Level = level;
+                    if (level > 0)
+                        bigObstacle.Sprite.SetSprite("RandObstacleBig2");
                 }
-                return objBig;
+                return bigObstacle;
 
             default:
-                for (int i = 0; i < bits; i++)
+                for (int i = 0; i < propertyCount; i++)
                     reader.ReadInt32();
 
-                return Create(type, arg);
+                return Create(type, level);
         }
     }
 

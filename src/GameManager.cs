@@ -102,9 +102,9 @@ public class GameManager : SceneScreen
             {
                 case BoosterType.DestroyObject:
                     {
-                        if (!Player.Instance.BoosterMaxTutorialPassed && Player.Instance.Level == 5 ||
-                            !Player.Instance.BoosterPlusTutorialPassed && Player.Instance.Level == 6 ||
-                            !Player.Instance.BoosterShuffleTutorialPassed && Player.Instance.Level == 7)
+                        if (!Player.Instance.BoosterMaxTutorialPassed && Player.Instance.Level == Const.MAX_BOOSTER_UNLOCKS_AT ||
+                            !Player.Instance.BoosterPlusTutorialPassed && Player.Instance.Level == Const.PLUS_BOOSTER_UNLOCKS_AT ||
+                            !Player.Instance.BoosterShuffleTutorialPassed && Player.Instance.Level == Const.SHUFFLE_BOOSTER_UNLOCKS_AT)
                         {
                             // Booster is locked.
                             return;
@@ -112,7 +112,7 @@ public class GameManager : SceneScreen
 
                         // On its tutorial level, only the scripted cell glows. The other booster
                         // buttons are frozen through _boosterLocked until EndBoosterTutorial runs.
-                        if (!Player.Instance.BoosterDestroyTutorialPassed && Player.Instance.Level == 4)
+                        if (!Player.Instance.BoosterDestroyTutorialPassed && Player.Instance.Level == Const.DESTROY_BOOSTER_UNLOCKS_AT)
                         {
                             Board.Glow(x => x.Cell.W == Tutorial.DESTROY_DICE.x && x.Cell.H == Tutorial.DESTROY_DICE.y, new FieldObject.Types[1]);
 
@@ -130,14 +130,14 @@ public class GameManager : SceneScreen
                     }
                 case BoosterType.UpDiceToMaxLevel:
                     {
-                        if (!Player.Instance.BoosterPlusTutorialPassed && Player.Instance.Level == 6 ||
-                            !Player.Instance.BoosterShuffleTutorialPassed && Player.Instance.Level == 7)
+                        if (!Player.Instance.BoosterPlusTutorialPassed && Player.Instance.Level == Const.PLUS_BOOSTER_UNLOCKS_AT ||
+                            !Player.Instance.BoosterShuffleTutorialPassed && Player.Instance.Level == Const.SHUFFLE_BOOSTER_UNLOCKS_AT)
                         {
                             // Booster is locked.
                             return;
                         }
 
-                        if (!Player.Instance.BoosterMaxTutorialPassed && Player.Instance.Level == 5)
+                        if (!Player.Instance.BoosterMaxTutorialPassed && Player.Instance.Level == Const.MAX_BOOSTER_UNLOCKS_AT)
                         {
                             Board.Glow(x => x.Cell.W == Tutorial.MAX_DICE.x && x.Cell.H == Tutorial.MAX_DICE.y, new FieldObject.Types[1]);
 
@@ -157,13 +157,13 @@ public class GameManager : SceneScreen
                     }
                 case BoosterType.PlusLevel:
                     {
-                        if (!Player.Instance.BoosterShuffleTutorialPassed && Player.Instance.Level == 7)
+                        if (!Player.Instance.BoosterShuffleTutorialPassed && Player.Instance.Level == Const.SHUFFLE_BOOSTER_UNLOCKS_AT)
                         {
                             // Booster is locked.
                             return;
                         }
 
-                        if (!Player.Instance.BoosterPlusTutorialPassed && Player.Instance.Level == 6)
+                        if (!Player.Instance.BoosterPlusTutorialPassed && Player.Instance.Level == Const.PLUS_BOOSTER_UNLOCKS_AT)
                         {
                             Board.Glow(x => x.Cell.W == Tutorial.PLUS_DICE.x && x.Cell.H == Tutorial.PLUS_DICE.y, new FieldObject.Types[1]);
 
@@ -540,39 +540,39 @@ public class GameManager : SceneScreen
         int shift = 0;
         // Leading empty rows are counted into shift and left out of the left and right minima.
         // Once a non-empty row is seen, every later row counts, empty ones included.
-        bool skipEmptyLines = false;
+        bool nonEmptyRowSeen = false;
         for (int y = 0; y < Board.Height; y++)
         {
-            int tmpLeft = 0;
-            int tmpRight = 0;
-            bool first = false;
+            int rowLeft = 0;
+            int rowRight = 0;
+            bool activeSeen = false;
             bool empty = true;
             for (int x = 0; x < Board.Width; x++)
             {
                 if (Board[x, y].Active)
                 {
-                    first = true;
+                    activeSeen = true;
                     // The trailing counter resets on every active cell, so it ends up holding only
                     // the cells after the last active one.
-                    tmpRight = 0;
+                    rowRight = 0;
                     empty = false;
                 }
                 else
                 {
-                    if (!first)
+                    if (!activeSeen)
                     {
-                        tmpLeft++;
+                        rowLeft++;
                     }
-                    tmpRight++;
+                    rowRight++;
                 }
             }
 
-            // An empty row that comes after content still counts. Its tmpLeft and tmpRight both
+            // An empty row that comes after content still counts. Its rowLeft and rowRight both
             // equal Board.Width, so it cannot lower either minimum.
-            if (skipEmptyLines || !empty)
+            if (nonEmptyRowSeen || !empty)
             {
-                left = Math.Min(left, tmpLeft);
-                right = Math.Min(right, tmpRight);
+                left = Math.Min(left, rowLeft);
+                right = Math.Min(right, rowRight);
             }
             else if (empty)
             {
@@ -581,14 +581,14 @@ public class GameManager : SceneScreen
 
             if (!empty)
             {
-                skipEmptyLines = true;
+                nonEmptyRowSeen = true;
             }
         }
 
         // Centers the board horizontally and pulls it up past skipped rows. Each cell step is 112
         // units and the shift is half a step per unit of difference. For example, two empty
         // columns on the right and none on the left move it right by 2 * 112 * 0.5 = 112.
-        Board.transform.Translate((right - left) * 112f * 0.5f, shift * 112f * -0.5f, 0);
+        Board.transform.Translate((right - left) * Cell.SIZE * 0.5f, shift * Cell.SIZE * -0.5f, 0);
 
         LoadAvailableBoosters();
 
@@ -601,15 +601,15 @@ public class GameManager : SceneScreen
         // Text-tutorial levels. The board is moved 100 units down to make room for BackText, and
         // the level label fades out.
         if (Player.Instance.Level <= 1 ||
-            (Player.Instance.Level == 4 && !Player.Instance.BoosterDestroyTutorialPassed ||
-            (Player.Instance.Level == 5 && !Player.Instance.BoosterMaxTutorialPassed ||
-            (Player.Instance.Level == 6 && !Player.Instance.BoosterPlusTutorialPassed ||
-            (Player.Instance.Level == 7 && !Player.Instance.BoosterShuffleTutorialPassed ||
-            (Player.Instance.Level == 25 && !Player.Instance.IceTutorialPassed ||
-            (Player.Instance.Level == 10 && !Player.Instance.ZeroTutorialPassed ||
-            (Player.Instance.Level == 50 && !Player.Instance.SkullTutorialPassed ||
-            (Player.Instance.Level == 71 && !Player.Instance.MossTutorialPassed ||
-            Player.Instance.Level == 91 && !Player.Instance.DoubleIceTutorialPassed)))))))))
+            (Player.Instance.Level == Const.DESTROY_BOOSTER_UNLOCKS_AT && !Player.Instance.BoosterDestroyTutorialPassed ||
+            (Player.Instance.Level == Const.MAX_BOOSTER_UNLOCKS_AT && !Player.Instance.BoosterMaxTutorialPassed ||
+            (Player.Instance.Level == Const.PLUS_BOOSTER_UNLOCKS_AT && !Player.Instance.BoosterPlusTutorialPassed ||
+            (Player.Instance.Level == Const.SHUFFLE_BOOSTER_UNLOCKS_AT && !Player.Instance.BoosterShuffleTutorialPassed ||
+            (Player.Instance.Level == Const.ICE_TUTORIAL_AT && !Player.Instance.IceTutorialPassed ||
+            (Player.Instance.Level == Const.ZERO_TUTORIAL_AT && !Player.Instance.ZeroTutorialPassed ||
+            (Player.Instance.Level == Const.SKULL_TUTORIAL_AT && !Player.Instance.SkullTutorialPassed ||
+            (Player.Instance.Level == Const.MOSS_TUTORIAL_AT && !Player.Instance.MossTutorialPassed ||
+            Player.Instance.Level == Const.DOUBLE_ICE_TUTORIAL_AT && !Player.Instance.DoubleIceTutorialPassed)))))))))
         {
             Board.transform.Translate(0, -100f, 0);
             Board.LevelLabel.RunTween(new Tween.OpacityTo(0, 0.5f));
@@ -620,44 +620,44 @@ public class GameManager : SceneScreen
             {
                 BackText.Text = Const.TUTORIALS[0];
             }
-            else if (Player.Instance.Level == 25)
+            else if (Player.Instance.Level == Const.ICE_TUTORIAL_AT)
             {
                 BackText.Text = Const.TUTORIALS[8];
             }
-            else if (Player.Instance.Level == 10)
+            else if (Player.Instance.Level == Const.ZERO_TUTORIAL_AT)
             {
                 BackText.Text = Const.TUTORIALS[16];
             }
-            else if (Player.Instance.Level == 50)
+            else if (Player.Instance.Level == Const.SKULL_TUTORIAL_AT)
             {
                 BackText.Text = Const.TUTORIALS[17];
             }
-            else if (Player.Instance.Level == 71)
+            else if (Player.Instance.Level == Const.MOSS_TUTORIAL_AT)
             {
                 BackText.Text = Const.TUTORIALS[18];
             }
-            else if (Player.Instance.Level == 91)
+            else if (Player.Instance.Level == Const.DOUBLE_ICE_TUTORIAL_AT)
             {
                 BackText.Text = Const.TUTORIALS[19];
             }
-            else if (Player.Instance.Level == 4)
+            else if (Player.Instance.Level == Const.DESTROY_BOOSTER_UNLOCKS_AT)
             {
                 // Booster tutorial levels lock the board until EndBoosterTutorial, so the player
                 // has to use the booster first.
                 BackText.Text = Const.TUTORIALS[9];
                 Board.Locked = true;
             }
-            else if (Player.Instance.Level == 5)
+            else if (Player.Instance.Level == Const.MAX_BOOSTER_UNLOCKS_AT)
             {
                 BackText.Text = Const.TUTORIALS[11];
                 Board.Locked = true;
             }
-            else if (Player.Instance.Level == 6)
+            else if (Player.Instance.Level == Const.PLUS_BOOSTER_UNLOCKS_AT)
             {
                 BackText.Text = Const.TUTORIALS[13];
                 Board.Locked = true;
             }
-            else if (Player.Instance.Level == 7)
+            else if (Player.Instance.Level == Const.SHUFFLE_BOOSTER_UNLOCKS_AT)
             {
                 BackText.Text = Const.TUTORIALS[15];
                 Board.Locked = true;
@@ -666,7 +666,7 @@ public class GameManager : SceneScreen
             {
                 // Reached only for level 1 or below. With Level 0 this reads TUTORIALS[8] and with
                 // -7 it reads TUTORIALS[1].
-                BackText.Text = Const.TUTORIALS[Player.Instance.Level + 7 + 1];
+                BackText.Text = Const.TUTORIALS[Player.Instance.Level + Levels.TOTAL_TUTORIALS + 1];
             }
         }
         else
@@ -708,7 +708,7 @@ public class GameManager : SceneScreen
                     Board.ForcedMove = Board[4, 5];
                     break;
                 }
-            case 91:
+            case Const.DOUBLE_ICE_TUTORIAL_AT:
                 {
                     if (!Player.Instance.DoubleIceTutorialPassed)
                     {
@@ -716,7 +716,7 @@ public class GameManager : SceneScreen
                     }
                     break;
                 }
-            case 71:
+            case Const.MOSS_TUTORIAL_AT:
                 {
                     if (!Player.Instance.MossTutorialPassed)
                     {
@@ -724,7 +724,7 @@ public class GameManager : SceneScreen
                     }
                     break;
                 }
-            case 25:
+            case Const.ICE_TUTORIAL_AT:
                 {
                     if (!Player.Instance.IceTutorialPassed)
                     {
@@ -732,7 +732,7 @@ public class GameManager : SceneScreen
                     }
                     break;
                 }
-            case 10:
+            case Const.ZERO_TUTORIAL_AT:
                 {
                     if (!Player.Instance.ZeroTutorialPassed)
                     {
@@ -740,7 +740,7 @@ public class GameManager : SceneScreen
                     }
                     break;
                 }
-            case 50:
+            case Const.SKULL_TUTORIAL_AT:
                 {
                     if (!Player.Instance.SkullTutorialPassed)
                     {
@@ -748,7 +748,7 @@ public class GameManager : SceneScreen
                     }
                     break;
                 }
-            case 4:
+            case Const.DESTROY_BOOSTER_UNLOCKS_AT:
                 {
                     if (!Player.Instance.BoosterDestroyTutorialPassed)
                     {
@@ -756,7 +756,7 @@ public class GameManager : SceneScreen
                     }
                     break;
                 }
-            case 5:
+            case Const.MAX_BOOSTER_UNLOCKS_AT:
                 {
                     if (!Player.Instance.BoosterMaxTutorialPassed)
                     {
@@ -764,7 +764,7 @@ public class GameManager : SceneScreen
                     }
                     break;
                 }
-            case 6:
+            case Const.PLUS_BOOSTER_UNLOCKS_AT:
                 {
                     if (!Player.Instance.BoosterPlusTutorialPassed)
                     {
@@ -772,7 +772,7 @@ public class GameManager : SceneScreen
                     }
                     break;
                 }
-            case 7:
+            case Const.SHUFFLE_BOOSTER_UNLOCKS_AT:
                 {
                     if (!Player.Instance.BoosterShuffleTutorialPassed)
                     {
@@ -785,10 +785,10 @@ public class GameManager : SceneScreen
 
     private void LoadAvailableBoosters()
     {
-        BoosterDestroy.gameObject.SetActive(Player.Instance.Level >= 4);
-        BoosterMax.gameObject.SetActive(Player.Instance.Level >= 5);
-        BoosterPlus.gameObject.SetActive(Player.Instance.Level >= 6);
-        BoosterShuffle.gameObject.SetActive(Player.Instance.Level >= 7);
+        BoosterDestroy.gameObject.SetActive(Player.Instance.Level >= Const.DESTROY_BOOSTER_UNLOCKS_AT);
+        BoosterMax.gameObject.SetActive(Player.Instance.Level >= Const.MAX_BOOSTER_UNLOCKS_AT);
+        BoosterPlus.gameObject.SetActive(Player.Instance.Level >= Const.PLUS_BOOSTER_UNLOCKS_AT);
+        BoosterShuffle.gameObject.SetActive(Player.Instance.Level >= Const.SHUFFLE_BOOSTER_UNLOCKS_AT);
     }
 
     public void HideBackText()
@@ -973,7 +973,7 @@ public class GameManager : SceneScreen
         }
 
         // The next UFO shows up 35 to 50 moves from now. Next's upper bound is exclusive.
-        GameSession.Instance.MovesToUfo = Help.Random.Next(35, 51);
+        GameSession.Instance.MovesToUfo = Help.Random.Next(Const.MOVES_TO_UFO_MIN, Const.MOVES_TO_UFO_MAX + 1);
 
         _ufo = GameObject.Instantiate(Objects.UFO, Instance.transform);
         _ufo.transform.localPosition = new Vector3(ScreenRect.width * 0.5f + 120f, 640, -30);
@@ -1112,7 +1112,7 @@ public class GameManager : SceneScreen
 
         // After a win, at most one extra dialog or action runs: the pig offer, else a bundle
         // offer, else an interstitial, else the rate prompt.
-        if (!Player.Instance.PigBought && Player.Instance.Level >= 15 && !Player.Instance.PigWasOpened)
+        if (!Player.Instance.PigBought && Player.Instance.Level >= Const.FORCE_PIG_CALL_LEVEL && !Player.Instance.PigWasOpened)
         {
             DialogManager.Instance.QueueDialog(new DialogIntention<AnimationInTransition, AnimationOutTransition>("PigDialog")
             {
@@ -1120,7 +1120,7 @@ public class GameManager : SceneScreen
                 LoadedAudioClipName = "Audio/piggie_appear"
             });
         }
-        else if (!Player.Instance.IsSale && Player.Instance.Level >= 30 && Player.Instance.SessionsToSale <= 0)
+        else if (!Player.Instance.IsSale && Player.Instance.Level >= Const.BUNDLE_CALL_LEVEL && Player.Instance.SessionsToSale <= 0)
         {
             // Works out the next bundle offer from the current one and whether it was bought. A
             // purchase moves toward a Mega bundle or a cheaper Super one. With no purchase the
@@ -1189,7 +1189,7 @@ public class GameManager : SceneScreen
             Player.Instance.LastBundleWasBought = false;
             Player.Instance.SaleTime = Player.Instance.SafeUtcNow.AddMinutes(Const.LIMITED_OFFER_TIME.TotalMinutes);
             // The next bundle offer comes after 10 more sessions.
-            Player.Instance.SessionsToSale = 10;
+            Player.Instance.SessionsToSale = Const.SESSIONS_TO_SALE;
             if (Player.Instance.ActiveBundle == BundleType.Mega40 || Player.Instance.ActiveBundle == BundleType.Mega60)
             {
                 DialogManager.Instance.QueueDialog(new DialogIntention<AnimationInTransition, AnimationOutTransition>("MegaBundleDialog")
@@ -1290,27 +1290,27 @@ public class GameManager : SceneScreen
 
         switch (Player.Instance.Level)
         {
-            case 91:
+            case Const.DOUBLE_ICE_TUTORIAL_AT:
                 {
                     Player.Instance.DoubleIceTutorialPassed = true;
                     break;
                 }
-            case 71:
+            case Const.MOSS_TUTORIAL_AT:
                 {
                     Player.Instance.MossTutorialPassed = true;
                     break;
                 }
-            case 25:
+            case Const.ICE_TUTORIAL_AT:
                 {
                     Player.Instance.IceTutorialPassed = true;
                     break;
                 }
-            case 10:
+            case Const.ZERO_TUTORIAL_AT:
                 {
                     Player.Instance.ZeroTutorialPassed = true;
                     break;
                 }
-            case 50:
+            case Const.SKULL_TUTORIAL_AT:
                 {
                     Player.Instance.SkullTutorialPassed = true;
                     break;
@@ -1399,7 +1399,7 @@ public class GameManager : SceneScreen
                 if (shuffleSuccess)
                 {
                     Player.Instance.BoosterShuffle--;
-                    if (Player.Instance.Level == 7 && !Player.Instance.BoosterShuffleTutorialPassed)
+                    if (Player.Instance.Level == Const.SHUFFLE_BOOSTER_UNLOCKS_AT && !Player.Instance.BoosterShuffleTutorialPassed)
                     {
                         DestroyTutorialHand();
                         EndBoosterTutorial();

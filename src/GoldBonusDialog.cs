@@ -30,7 +30,7 @@ public class GoldBonusDialog : Dialog
         this.PlayVideoButton.OnPressed += OnPlayVideoPressed;
 
         // The pig perk triples the advertised reward range, e.g. 25–100 becomes 75–300.
-        this.CounterLabel.Text = string.Format("{0}–{1}", 25 * (Player.Instance.PigBought ? 3 : 1), 100 * (Player.Instance.PigBought ? 3 : 1));
+        this.CounterLabel.Text = string.Format("{0}–{1}", Const.UFO_VIDEO_REWARD_MIN * (Player.Instance.PigBought ? 3 : 1), Const.UFO_VIDEO_REWARD_MAX * (Player.Instance.PigBought ? 3 : 1));
 
         base.Start();
         

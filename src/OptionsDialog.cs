@@ -87,7 +87,7 @@ public class OptionsDialog : PigPromoDialog
 	    }
 	    else
 	    {
-	        FbRewardText.Text = "+" + 75;
+	        FbRewardText.Text = "+" + Const.FB_REWARD;
 	    }
 
         base.Start();
@@ -171,12 +171,12 @@ public class OptionsDialog : PigPromoDialog
                                            
                                            GoodiesPuff.Invoke(this.FbReward.transform.position,
                                                               UiBar.Instance.CreditsCounter.transform,
-                                                              75,
+                                                              Const.FB_REWARD,
                                                               UiBar.Instance.CollectCreditEffect,
                                                               Materials.Coin,
                                                               64f,
                                                               new Vector2(250f, 20f), 
-                                                              ()=> Player.Instance.Credits += 75,
+                                                              ()=> Player.Instance.Credits += Const.FB_REWARD,
                                                               40f, 1f);
                                        }
                                        AppDelegate.Instance.OnFBConnected();

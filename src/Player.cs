@@ -36,10 +36,10 @@ public sealed class Player : PlayerData
 	CachedInt32 _ufoCollected = new CachedInt32("Player.UfoCollected");
 	CachedBoolean _fbWasConnected = new CachedBoolean("Player.FbWasConnected");
 	CachedBoolean _waveEnabled = new CachedBoolean("Player.WaveEnabled", true);
-	CachedInt32 _bot1 = new CachedInt32("Player.Bot1", 7);
-	CachedInt32 _bot2 = new CachedInt32("Player.Bot2", 15);
-	CachedInt32 _bot3 = new CachedInt32("Player.Bot3", 23);
-	CachedInt32 _bot4 = new CachedInt32("Player.Bot4", 37);
+	CachedInt32 _bot1 = new CachedInt32("Player.Bot1", Const.BOT_1);
+	CachedInt32 _bot2 = new CachedInt32("Player.Bot2", Const.BOT_2);
+	CachedInt32 _bot3 = new CachedInt32("Player.Bot3", Const.BOT_3);
+	CachedInt32 _bot4 = new CachedInt32("Player.Bot4", Const.BOT_4);
 	CachedInt64 _botsStepUpTime = new CachedInt64("Player.BotsStepUpTime", DateTime.UtcNow.Ticks);
 
 	CachedInt32 _lastLevelPointer = new CachedInt32("Player.LastLevel.Pointer", 0);
@@ -47,10 +47,10 @@ public sealed class Player : PlayerData
 	CachedInt32 _lastLevelObstacle = new CachedInt32("Player.LastLevel.Obstacles", 0);
 	CachedInt32 _randObstacles = new CachedInt32("Player.LastLevel.RandObstacles", Help.Random.Next(2));
 
-	CachedInt32 _boosterMax = new CachedInt32("Player.Booster.Max", 4);
-	CachedInt32 _boosterShuffle = new CachedInt32("Player.Booster.Shuffle", 4);
-	CachedInt32 _boosterPlus = new CachedInt32("Player.Booster.Plus", 4);
-	CachedInt32 _boosterDestroy = new CachedInt32("Player.Booster.Destroy", 4);
+	CachedInt32 _boosterMax = new CachedInt32("Player.Booster.Max", Const.START_BOOSTERS);
+	CachedInt32 _boosterShuffle = new CachedInt32("Player.Booster.Shuffle", Const.START_BOOSTERS);
+	CachedInt32 _boosterPlus = new CachedInt32("Player.Booster.Plus", Const.START_BOOSTERS);
+	CachedInt32 _boosterDestroy = new CachedInt32("Player.Booster.Destroy", Const.START_BOOSTERS);
 
 	CachedInt64 _lastSessionTime = new CachedInt64("Player.FirstSession.LastTime", 0);
 	CachedBoolean _pigWasOpened = new CachedBoolean("Player.PigWasOpened");
@@ -62,7 +62,7 @@ public sealed class Player : PlayerData
 	CachedInt64 _saleTime = new CachedInt64("Player.SaleTime");
 
 	CachedInt64 _energyLastUse = new CachedInt64("Player.EnergyLastUse", DateTime.UtcNow.Ticks);
-	CachedInt32 _energy = new CachedInt32("Player.Energy", 5);
+	CachedInt32 _energy = new CachedInt32("Player.Energy", Const.MAX_ENERGY);
 
 	CachedInt32 _interstitialTrigger = new CachedInt32("Player.Interstitial");
 
@@ -120,7 +120,7 @@ public sealed class Player : PlayerData
 			{
 				// This goes through the setter, so a fresh save also fires the tutorial start
 				// event and OnLevelUp.
-				Level = -7;
+				Level = -Levels.TOTAL_TUTORIALS;
 			}
 
 			// Save migrations run in sequence on every read: version 0 to 1 to 2 to 3. Each step
@@ -409,7 +409,7 @@ public sealed class Player : PlayerData
 
 	void InitLastLevels()
 	{
-		_lastLevels = new CachedInt32[30];
+		_lastLevels = new CachedInt32[Levels.MAX_NON_REPEATED];
 		for (var i = 0; i < _lastLevels.Length; i++)
 		{
 			_lastLevels[i] = new CachedInt32(string.Format("Player.LastLevel.Values.{0:00}", i));
@@ -434,7 +434,7 @@ public sealed class Player : PlayerData
 			var ptr = _lastLevelPointer.GetValue();
 			// Picks from 1..50 while avoiding the 30 most recent picks. At most 30 values are
 			// excluded, so the loop always ends.
-			do level = Help.Random.Next(50) + 1; while (levels.Contains(level));
+			do level = Help.Random.Next(Levels.TOTAL_RANDOM) + 1; while (levels.Contains(level));
 			_lastLevels[ptr].SetValue(level);
 
 			// Ring buffer: after slot 29 the pointer wraps to 0, overwriting the oldest pick.
@@ -571,7 +571,7 @@ public sealed class Player : PlayerData
 			{
 				// Buying the pig raises the cap to 7 and fills energy to it.
 				UiBar.Instance.UpgradeEnegryBar();
-				Energy = 7;
+				Energy = Const.EXTENDED_ENERGY;
 			}
 		}
 	}
@@ -633,7 +633,7 @@ public sealed class Player : PlayerData
 		get
 		{
 			var energy = _energy.GetValue();
-			var maxEnergy = PigBought ? 7 : 5;
+			var maxEnergy = PigBought ? Const.EXTENDED_ENERGY : Const.MAX_ENERGY;
 			if (energy < maxEnergy)
 			{
 				// Read through SafeUtcNow, so a clock set back gives a zero or negative gap and no
@@ -668,7 +668,7 @@ public sealed class Player : PlayerData
 		}
 		set
 		{
-			var maxEnergy = PigBought ? 7 : 5;
+			var maxEnergy = PigBought ? Const.EXTENDED_ENERGY : Const.MAX_ENERGY;
 			// Clamped to the current cap, which is 7 after the pig purchase and 5 otherwise.
 			value = Mathf.Clamp(value, 0, maxEnergy);
 			// The Energy getter runs first and may apply pending refills. The refill clock starts
