@@ -345,8 +345,8 @@ public class AppDelegate : AppDelegateBase
 
         if (Player.Instance.Energy == 0)
         {
-            // Fires when energy is fully refilled. With 5 respawn periods of 10 minutes, that is
-            // 50 minutes after last use, or 70 minutes with the pig bought.
+            // Fires when energy is fully refilled. With 5 respawn periods of 30 minutes, that is
+            // 150 minutes after last use, or 210 minutes (7 periods) with the pig bought.
             LocalNotifications.Schedule(
                 "EnergyRestored",
                 "Energy full! Let's continue our brainy quest!",
